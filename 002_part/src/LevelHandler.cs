@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// The level's state and action. A new state is handed to the driver on foot and the HUD.
+/// </summary>
+public class LevelHandler : SingeltonBase<LevelHandler> {
+
+	public enum VehicleType { CarGreyMercedes, CarRedSports, CarBlueVan }
+	public enum LevelState { STOPCAR, DRIVEROUTOFCAR, PERFORMCHALLAN, ISSUEWARNING, LETGOCAR, ARRESTED, ENEMYDESTROYED, ENTERCAR, EXITCAR }
+	public enum ActionTypes { Challan, Dialogue, Fire, Punch, Run, HandsUp }
+
+	public static bool isToChaseSpecificCar;
+	public static float thiefCarHealth = 100f;
+
+	/// <summary>Set per level in the scene.</summary>
+	public ActionTypes actionType;
+	public LevelState levelState;
+
+	public ActionTypes GetCurrentActionState() {
+		return actionType;
+	}
+
+	public void HideDriver() {
+		FindObjectOfType<DriverManager>().HideDriver();
+	}
+
+	public void EnableJoyStick(bool enable) {
+		FindObjectOfType<HUDMenuEventListner>().joystick.SetActive(enable);
+	}
+
+	public void SetCurrentLevelState(LevelState state) {
+		levelState = state;
+		DriverManager driverManager = FindObjectOfType<DriverManager>();
+		HUDMenuEventListner hud = FindObjectOfType<HUDMenuEventListner>();
+		switch (state) {
+		case LevelState.STOPCAR:
+			Transform trafficCar = hud.trafficCar.transform;
+			driverManager.ShowDriver(trafficCar.position + trafficCar.right * 2f, FindObjectOfType<WheelControllerGenericNew>().transform);
+			break;
+		case LevelState.DRIVEROUTOFCAR:
+			hud.EnablePoliceOptions(true, true);
+			hud.EnableGoCarButton(true);
+			break;
+		case LevelState.PERFORMCHALLAN:
+		case LevelState.ISSUEWARNING:
+			hud.DisablePoliceOptions();
+			driverManager.Action();
+			break;
+		case LevelState.LETGOCAR:
+			driverManager.LetGoDriver();
+			hud.DisablePoliceOptions();
+			break;
+		case LevelState.ARRESTED:
+			FindObjectOfType<WheelControllerGenericNew>().levelCompleted(1f);
+			break;
+		case LevelState.ENEMYDESTROYED:
+			// Completes 5 s on, after the wreck is hidden (4 s): the player's car, which hides it,
+			// is removed at completion.
+			FindObjectOfType<WheelControllerGenericNew>().levelCompleted(3f);
+			break;
+		}
+	}
+}
