@@ -79,6 +79,7 @@ namespace UnityEngine
 			}
 			Input.NextFrame();
 			Time.frameCount++;
+			Time.deltaTime = frameTime * Time.timeScale;
 			RunStarts();
 			double target = now + frameTime * Time.timeScale;
 			while (fixedNow + Time.fixedDeltaTime <= target + 1e-6) {
