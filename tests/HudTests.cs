@@ -59,4 +59,131 @@ public class HudTests
 		Assert.False(s.trafficCar.stopCar);
 		Assert.True(s.hud.tutorialPanel.activeSelf);
 	}
+
+	[Fact]
+	public void UncheckedStoppedCarDrivesOnAfterTwentySeconds()
+	{
+		LevelScene s = LevelScene.Build();
+		Engine.Frame();
+		s.hud.EnableStopCarButton(true, s.trafficCar);
+		s.Press("OnPressStopCarButton");
+		Engine.Run(19.5f);
+		Assert.True(s.trafficCar.stopCar);
+		Engine.Run(1f);
+		Assert.False(s.trafficCar.stopCar || s.driverManager.getDriver().activeSelf || s.hud.btnCarGo.activeSelf);
+	}
+
+	[Fact]
+	public void SteeringFollowsWheelTiltWithDeadZoneOrButtons()
+	{
+		UserPrefs.accelerometerFactor = 0;
+		LevelScene s = LevelScene.Build();
+		Engine.Frame();
+		s.hud.steeringWheel.gameObject.SendMessage("OnDrag", new Vector2(100, 0));
+		Engine.Frame();
+		Assert.Equal(0.5f, HUDMenuEventListner.steerPressedTime, 2);
+		s.hud.steeringWheel.gameObject.SendMessage("OnPress", false);
+		Engine.Run(1f);
+		Assert.Equal(0f, HUDMenuEventListner.steerPressedTime);
+		UserPrefs.accelerometerFactor = 1;
+		Input.acceleration = new Vector3(0.15f, 0, 0);
+		Engine.Run(0.1f);
+		Assert.Equal(0f, HUDMenuEventListner.steerPressedTime);
+		Input.acceleration = new Vector3(-0.3f, 0, 0);
+		Engine.Run(0.1f);
+		Assert.Equal(-0.45f, HUDMenuEventListner.steerPressedTime, 3);
+		UserPrefs.accelerometerFactor = 2;
+		s.Press("onPressTurnLeft", true);
+		Engine.Run(0.2f);
+		Assert.Equal(-0.45f - 10 * 0.025f, HUDMenuEventListner.steerPressedTime, 3);
+		s.Press("onReleaseTurnLeft");
+		Assert.Equal(0f, HUDMenuEventListner.steerPressedTime);
+	}
+
+	[Fact]
+	public void BoostDrainsPushesAndRefills()
+	{
+		LevelScene s = LevelScene.Build();
+		Engine.Frame();
+		s.Press("onPressBoost", true);
+		Engine.Run(1f);
+		MotionBlur blur = s.camera.GetComponent<MotionBlur>();
+		Assert.Equal(1f - 50 * 0.005f, s.hud.boostSprite.fillAmount, 3);
+		Assert.True(blur.enabled && s.carBody.velocity.z > 5);
+		s.Press("onReleaseBoost");
+		Engine.Run(1f);
+		Assert.Equal(0.75f + 50 * 0.0008f, s.hud.boostSprite.fillAmount, 3);
+		Assert.False(blur.enabled || HUDMenuEventListner.isAccel);
+		s.Press("onPressBoost", true);
+		Engine.Run(3.5f);
+		Assert.False(HUDMenuEventListner.isBoost || blur.enabled);
+	}
+
+	[Fact]
+	public void TimerCountsDownPausesForTutorialAndStopsAtTimeUp()
+	{
+		UserPrefs.currentEpisode = 2;
+		UserPrefs.currentLevel = 24;
+		LevelScene s = LevelScene.Build();
+		Engine.Run(2f);
+		Assert.Equal("157", s.hud.timerLabel.text);
+		s.hud.ShowTutorial("Stop the red car", 0.5f);
+		Engine.Run(1f);
+		Assert.Equal("Stop the red car", s.hud.tutorialPanel.transform.FindChild("tutorialLabel").GetComponent<UILabel>().text);
+		float paused = s.hud.GetRemainingTime();
+		Engine.Run(2f);
+		Assert.Equal(paused, s.hud.GetRemainingTime());
+		Input.SetMouseButton(true);
+		Engine.Frame(0.02f);
+		Input.SetMouseButton(false);
+		Engine.Run(1f);
+		Assert.False(s.hud.tutorialPanel.activeSelf);
+		Assert.True(s.hud.GetRemainingTime() < paused);
+		s.hud.time = 0.1f;
+		Engine.Run(0.5f);
+		Assert.Equal(GameManager.GameState.TIMEOVER, s.game.GetCurrentGameState());
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(s.hud.joystick.activeSelf);
+		s.hud.AddTime(30);
+		s.game.ChangeState(GameManager.GameState.GAMEPLAY);
+		Engine.Run(1f);
+		Assert.Equal("28", s.hud.timerLabel.text);
+	}
+
+	[Fact]
+	public void PauseCameraRespawnIndicatorsAndTraffic()
+	{
+		LevelScene s = LevelScene.Build();
+		for (int i = 0; i < 4; i++) LevelScene.Add<TSSimpleCar>("Car" + i, s.hud.traffic.transform);
+		Engine.Frame();
+		HUDMenuEventListner.boostIndicator = HUDMenuEventListner.respawnIndicator = true;
+		Assert.Equal(3, s.hud.traffic.GetComponentsInChildren<TSSimpleCar>().Length);
+		for (int i = 0; i < 3; i++) s.Press("onIncreaseTraffic");
+		Engine.Frame();
+		Assert.Equal("5", s.hud.camheightLabel.text);
+		Assert.Equal(5, s.hud.traffic.GetComponentsInChildren<TSSimpleCar>().Length);
+		for (int i = 0; i < 5; i++) s.Press("onDecreaseTraffic");
+		Assert.Equal(1, s.hud.traffic.totalAmountOfCars);
+		Assert.True(s.hud.boostBtn.GetComponent<TweenScale>().enabled && s.hud.boostArrowIndicator.activeSelf && s.hud.respawnArrowIndicator.activeSelf);
+		s.Press("onPressBoost", true);
+		s.Press("onReleaseBoost");
+		s.car.transform.eulerAngles = new Vector3(0, 30, 80);
+		s.carBody.velocity = new Vector3(5, 5, 5);
+		s.Press("onPressRespawn", true);
+		Engine.Frame();
+		Assert.False(s.hud.boostArrowIndicator.activeSelf || s.hud.respawnArrowIndicator.activeSelf);
+		Assert.Equal(30f, s.car.transform.eulerAngles.y, 2);
+		Assert.Equal(0f, s.car.transform.eulerAngles.z, 2);
+		Assert.Equal(0f, s.carBody.velocity.magnitude, 2);
+		SmoothFollow follow = s.camera.GetComponent<SmoothFollow>();
+		for (int i = 0; i < 8; i++) s.Press("onClickCameraButton");
+		Assert.Equal(follow.angleDistances[8], follow.distance);
+		s.Press("onClickCameraButton");
+		Assert.Equal(follow.angleDistances[0], follow.distance);
+		s.Press("onClickPauseButton");
+		Assert.Equal(GameManager.GameState.PAUSED, s.game.GetCurrentGameState());
+		Assert.Equal(0f, Time.timeScale);
+		s.Press("onClickCameraButton");
+		Assert.Equal(follow.angleDistances[0], follow.distance);
+	}
 }
