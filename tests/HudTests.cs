@@ -151,19 +151,12 @@ public class HudTests
 	}
 
 	[Fact]
-	public void PauseCameraRespawnIndicatorsAndTraffic()
+	public void PauseCameraRespawnAndIndicators()
 	{
 		LevelScene s = LevelScene.Build();
-		for (int i = 0; i < 4; i++) LevelScene.Add<TSSimpleCar>("Car" + i, s.hud.traffic.transform);
 		Engine.Frame();
 		HUDMenuEventListner.boostIndicator = HUDMenuEventListner.respawnIndicator = true;
-		Assert.Equal(3, s.hud.traffic.GetComponentsInChildren<TSSimpleCar>().Length);
-		for (int i = 0; i < 3; i++) s.Press("onIncreaseTraffic");
-		Engine.Frame();
-		Assert.Equal("5", s.hud.camheightLabel.text);
-		Assert.Equal(5, s.hud.traffic.GetComponentsInChildren<TSSimpleCar>().Length);
-		for (int i = 0; i < 5; i++) s.Press("onDecreaseTraffic");
-		Assert.Equal(1, s.hud.traffic.totalAmountOfCars);
+		Engine.Frame(0.02f);
 		Assert.True(s.hud.boostBtn.GetComponent<TweenScale>().enabled && s.hud.boostArrowIndicator.activeSelf && s.hud.respawnArrowIndicator.activeSelf);
 		s.Press("onPressBoost", true);
 		s.Press("onReleaseBoost");
@@ -185,5 +178,47 @@ public class HudTests
 		Assert.Equal(0f, Time.timeScale);
 		s.Press("onClickCameraButton");
 		Assert.Equal(follow.angleDistances[0], follow.distance);
+	}
+
+	[Fact]
+	public void TrafficAmountStaysInOneToFiveAndTrafficFollows()
+	{
+		LevelScene s = LevelScene.Build();
+		for (int i = 0; i < 4; i++) LevelScene.Add<TSSimpleCar>("Car" + i, s.hud.traffic.transform);
+		Engine.Frame();
+		Assert.Equal(3, s.hud.traffic.GetComponentsInChildren<TSSimpleCar>().Length);
+		for (int i = 0; i < 3; i++) s.Press("onIncreaseTraffic");
+		Engine.Frame();
+		Assert.Equal("5", s.hud.camheightLabel.text);
+		Assert.Equal(5, s.hud.traffic.GetComponentsInChildren<TSSimpleCar>().Length);
+		for (int i = 0; i < 5; i++) s.Press("onDecreaseTraffic");
+		Engine.Frame();
+		Assert.Equal("1", s.hud.camheightLabel.text);
+		Assert.Equal(1, s.hud.traffic.totalAmountOfCars);
+		Assert.Single(s.hud.traffic.GetComponentsInChildren<TSSimpleCar>());
+	}
+
+	[Fact]
+	public void PoliceOnFootNearTheCarShowsTheEnterButton()
+	{
+		LevelScene s = LevelScene.Build();
+		LevelScene.Box(LevelScene.Add<PlayerDetection>("CarZone", s.car.transform).gameObject, new Vector3(6, 4, 8), true);
+		GameObject police = Setup.At(LevelScene.Add("PoliceOnFoot", null, "Police"), 10, 0, 0);
+		Rigidbody walk = police.AddComponent<Rigidbody>();
+		walk.useGravity = false;
+		LevelScene.Box(police, Vector3.one, false);
+		Engine.Frame();
+		walk.velocity = new Vector3(-5, 0, 0);
+		Engine.Run(1.5f);
+		Assert.True(s.hud.enterCarBtn.activeSelf && PlayerDetection.playerDetected);
+		walk.velocity = new Vector3(5, 0, 0);
+		Engine.Run(1.5f);
+		Assert.False(s.hud.enterCarBtn.activeSelf || PlayerDetection.playerDetected);
+		police.transform.position = Vector3.zero;
+		Engine.Frame(0.02f);
+		s.Press("onClickEnterCar");
+		Assert.False(s.hud.enterCarBtn.activeSelf);
+		Assert.True(s.hud.exitCarBtn.activeSelf);
+		Assert.Equal(LevelHandler.LevelState.ENTERCAR, s.level.levelState);
 	}
 }

@@ -38,21 +38,34 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void TimedObjectsScrollHideAndDestroy()
+	public void DestroyTimerRemovesItsObjectAfterItsTime()
 	{
 		Engine.Reset();
 		DestroyTimer timer = LevelScene.Add<DestroyTimer>("Smoke");
 		timer.timer = 1f;
-		DirectionArrows arrows = LevelScene.Add<DirectionArrows>("Arrows");
-		arrows.gameObject.AddComponent<MeshRenderer>();
-		DisableArow arrow = LevelScene.Add<DisableArow>("Arrow"), kept = LevelScene.Add<DisableArow>("Kept");
-		arrow.autoDisable = true;
 		Engine.Run(0.9f);
 		Assert.True(timer);
-		Assert.Equal(54 * 0.01f, arrows.GetComponent<Renderer>().material.mainTextureOffset.x, 3);
 		Engine.Run(0.2f);
 		Assert.False(timer);
-		Engine.Run(5f);
+	}
+
+	[Fact]
+	public void DirectionArrowsScrollEachFrame()
+	{
+		Engine.Reset();
+		DirectionArrows arrows = LevelScene.Add<DirectionArrows>("Arrows");
+		arrows.gameObject.AddComponent<MeshRenderer>();
+		Engine.Run(0.5f);
+		Assert.Equal(30 * 0.01f, arrows.GetComponent<Renderer>().material.mainTextureOffset.x, 3);
+	}
+
+	[Fact]
+	public void ArrowHidesSixSecondsAfterEachEnable()
+	{
+		Engine.Reset();
+		DisableArow arrow = LevelScene.Add<DisableArow>("Arrow"), kept = LevelScene.Add<DisableArow>("Kept");
+		arrow.autoDisable = true;
+		Engine.Run(6.1f);
 		Assert.False(arrow.gameObject.activeSelf);
 		arrow.gameObject.SetActive(true);
 		Engine.Run(5.9f);
@@ -63,22 +76,12 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void HintsHelpCameraAndRandomPositionShowWhatTheyShould()
+	public void JoystickHintShowsOnlyOnTheFirstLevelUntilHeld()
 	{
 		Engine.Reset();
 		UserPrefs.currentEpisode = UserPrefs.currentLevel = 1;
 		DummyJoystick hint = LevelScene.Add<DummyJoystick>("Hint");
-		EnableHelpCamera help = LevelScene.Add<EnableHelpCamera>("Help");
-		help.child = LevelScene.Add("HelpCamera", help.transform);
-		SetRandomCarPosition spots = LevelScene.Add<SetRandomCarPosition>("Spots");
-		spots.carPositions = new GameObject[3];
-		for (int i = 0; i < 3; i++) (spots.carPositions[i] = LevelScene.Add("Spot" + i)).SetActive(false);
 		Engine.Frame();
-		Assert.Single(spots.carPositions, p => p.activeSelf);
-		help.ShowChild(false);
-		Assert.False(help.child.activeSelf);
-		help.ShowChild(true);
-		Assert.True(help.child.activeSelf);
 		Input.SetMouseButton(true);
 		Engine.Frame();
 		Assert.True(hint.gameObject.activeSelf);
@@ -88,6 +91,30 @@ public class ScriptTests
 		LevelScene.Add<DummyJoystick>("Hint2");
 		Engine.Frame();
 		Assert.Null(GameObject.Find("Hint2"));
+	}
+
+	[Fact]
+	public void HelpCameraShowsAndHidesItsChild()
+	{
+		Engine.Reset();
+		EnableHelpCamera help = LevelScene.Add<EnableHelpCamera>("Help");
+		help.child = LevelScene.Add("HelpCamera", help.transform);
+		Engine.Frame();
+		help.ShowChild(false);
+		Assert.False(help.child.activeSelf);
+		help.ShowChild(true);
+		Assert.True(help.child.activeSelf);
+	}
+
+	[Fact]
+	public void ExactlyOneRandomCarPositionIsUsed()
+	{
+		Engine.Reset();
+		SetRandomCarPosition spots = LevelScene.Add<SetRandomCarPosition>("Spots");
+		spots.carPositions = new GameObject[3];
+		for (int i = 0; i < 3; i++) (spots.carPositions[i] = LevelScene.Add("Spot" + i)).SetActive(false);
+		Engine.Frame();
+		Assert.Single(spots.carPositions, p => p.activeSelf);
 	}
 
 	[Fact]
