@@ -79,6 +79,7 @@ public class HudTests
 		UserPrefs.accelerometerFactor = 0;
 		LevelScene s = LevelScene.Build();
 		Engine.Frame();
+		s.hud.steeringWheel.gameObject.SendMessage("OnPress", true);
 		s.hud.steeringWheel.gameObject.SendMessage("OnDrag", new Vector2(100, 0));
 		Engine.Frame();
 		Assert.Equal(0.5f, HUDMenuEventListner.steerPressedTime, 2);

@@ -1,4 +1,3 @@
-
 public static class Constants {
 
 	// Seconds for each level: one row per episode, one column per level.

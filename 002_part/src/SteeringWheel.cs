@@ -16,7 +16,6 @@ public class SteeringWheel : MonoBehaviour {
 	}
 
 	void OnDrag(Vector2 delta) {
-		isHeld = true;
 		angle = Mathf.Clamp(angle + delta.x, -maximumAngle, maximumAngle);
 		transform.localEulerAngles = new Vector3(0, 0, -angle);
 	}

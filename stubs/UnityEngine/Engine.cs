@@ -38,8 +38,8 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static double now, fixedNow;
 
-		/// <summary>True while a scene is being built: Awake and OnEnable wait for the first frame, as when Unity loads a scene.</summary>
-		public static bool Loading { get; private set; } = true;
+		// True while a scene is being built: Awake and OnEnable wait for the first frame, as when Unity loads a scene.
+		static bool loading = true;
 
 		/// <summary>Clears the scene, time, input and resources, ready to build a new scene.</summary>
 		public static void Reset()
@@ -54,7 +54,7 @@ namespace UnityEngine
 			AudioListener.volume = 1f;
 			Input.Reset();
 			Resources.Clear();
-			Loading = true;
+			loading = true;
 		}
 
 		/// <summary>A prefab: kept out of the scene; Instantiate puts copies in.</summary>
@@ -72,8 +72,8 @@ namespace UnityEngine
 		/// <summary>One frame of Unity's player loop.</summary>
 		public static void Frame(float frameTime = 1f / 60f)
 		{
-			if (Loading) {
-				Loading = false;
+			if (loading) {
+				loading = false;
 				foreach (Component c in components.ToArray())
 					if (!c.awoken && c.IsAlive && c.go.activeInHierarchy) Wake(c);
 			}
@@ -125,7 +125,7 @@ namespace UnityEngine
 		internal static void AddComponent(Component c)
 		{
 			components.Add(c);
-			if (!Loading && c.go.activeInHierarchy) Wake(c);
+			if (!loading && c.go.activeInHierarchy) Wake(c);
 		}
 
 		static void Wake(Component c)
@@ -157,7 +157,7 @@ namespace UnityEngine
 			Subtree(g, found, true);
 			foreach (Component c in found)
 				if (!nowActive) Sleep(c);
-				else if (!Loading) Wake(c);
+				else if (!loading) Wake(c);
 		}
 
 		internal static void EnabledChanged(Behaviour b)
@@ -285,7 +285,7 @@ namespace UnityEngine
 					}
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-			if (!Loading && copy.activeInHierarchy) ActiveChanged(copy, true);
+			if (!loading && copy.activeInHierarchy) ActiveChanged(copy, true);
 			return original is Component ? copies[original] : copy;
 		}
 
