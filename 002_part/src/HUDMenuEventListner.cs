@@ -139,7 +139,6 @@ public class HUDMenuEventListner : MonoBehaviour
 			brakePressedTime	=	0;
 
 			isReset	=	false;
-			// The player's car, which boosting pushes.
 			car = FindObjectOfType<WheelControllerGenericNew>().gameObject;
 
 			rpmSprite.fillAmount = 0;
