@@ -17,14 +17,13 @@ public class SteeringWheel : MonoBehaviour {
 
 	void OnDrag(Vector2 delta) {
 		angle = Mathf.Clamp(angle + delta.x, -maximumAngle, maximumAngle);
-		transform.localEulerAngles = new Vector3(0, 0, -angle);
 	}
 
 	void Update () {
-		if (!isHeld && angle != 0) {
+		if (!isHeld) {
 			angle = Mathf.MoveTowards(angle, 0, releaseSpeed * Time.deltaTime);
-			transform.localEulerAngles = new Vector3(0, 0, -angle);
 		}
+		transform.localEulerAngles = new Vector3(0, 0, -angle);
 	}
 
 	/// <summary>

@@ -32,7 +32,7 @@ public class IRDSStatistics : MonoBehaviour
 		int i = car.GetCurrentWaypointS();
 		Transform next = IRDSWPManager.Gs[(i + 1) % IRDSWPManager.Gs.Count];
 		Vector3 along = next.position - IRDSWPManager.Gs[i].position;
-		return i + Vector3.Dot(car.transform.position - IRDSWPManager.Gs[i].position, along.normalized) / Mathf.Clamp(along.magnitude, 1f, Mathf.Infinity);
+		return i + (along.sqrMagnitude > 0 ? Vector3.Dot(car.transform.position - IRDSWPManager.Gs[i].position, along) / along.sqrMagnitude : 0);
 	}
 }
 

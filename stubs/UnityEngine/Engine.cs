@@ -79,9 +79,10 @@ namespace UnityEngine
 			}
 			Input.NextFrame();
 			Time.frameCount++;
-			Time.deltaTime = frameTime * Time.timeScale;
+			float delta = frameTime * Time.timeScale;
+			Time.deltaTime = delta;
 			RunStarts();
-			double target = now + frameTime * Time.timeScale;
+			double target = now + delta;
 			while (fixedNow + Time.fixedDeltaTime <= target + 1e-6) {
 				fixedNow += Time.fixedDeltaTime;
 				Time.time = (float)fixedNow;
@@ -92,7 +93,7 @@ namespace UnityEngine
 			}
 			now = target;
 			Time.time = (float)now;
-			Time.deltaTime = frameTime * Time.timeScale;
+			Time.deltaTime = delta;
 			RunStarts();
 			Broadcast("Update");
 			foreach (Invocation call in invocations.Where(i => i.time <= now + 1e-6).OrderBy(i => i.time).ToList()) {
