@@ -40,8 +40,6 @@ public class LevelScene
 	public static LevelScene Build()
 	{
 		Engine.Reset();
-		WheelControllerGenericNew.isLevelFinished = false;
-		SmoothFollow.bridgeCollider = false;
 		LevelScene scene = new LevelScene();
 		scene.game = Add<GameManager>("GameManager");
 		scene.game.gameState = GameManager.GameState.GAMEPLAY;
@@ -50,7 +48,7 @@ public class LevelScene
 		GameObject hudObject = Add("HUD", null, "Hud");
 		Transform ui = hudObject.transform;
 		HUDMenuEventListner hud = scene.hud = hudObject.AddComponent<HUDMenuEventListner>();
-		hud.joystick = Add("Joystick", ui);
+		(hud.joystick = Add("Joystick", ui)).SetActive(false);
 		hud.rpmSprite = Add<UISprite>("RpmSprite", ui);
 		hud.boostSprite = Add<UISprite>("BoostSprite", ui);
 		hud.timerLabel = Add<UILabel>("TimerLabel", ui);
@@ -74,6 +72,11 @@ public class LevelScene
 		hud.steeringWheel = Add<SteeringWheel>("SteeringWheel", ui);
 		hud.leftSteerBtn = Add("LeftButton", ui);
 		hud.rightSteerBtn = Add("RightButton", ui);
+		GameObject police = Add("PoliceOnFoot", null, "Police");
+		hud.playermanager = police.AddComponent<playerManager>();
+		police.AddComponent<Rigidbody>().useGravity = false;
+		Box(police, Vector3.one, false);
+		police.SetActive(false);
 		hud.DisablePoliceOptions();
 		hud.ArrestButton(false);
 
@@ -113,6 +116,11 @@ public class LevelScene
 		CarBlast blast = carObject.AddComponent<CarBlast>();
 		blast.explosion = car.explosion;
 		blast.enabled = false;
+		GameObject front = Add("FrontSide", carObject.transform);
+		front.transform.localPosition = new Vector3(0, 0, 5);
+		Box(front, new Vector3(3, 2, 6), true);
+		front.AddComponent<FrontSideCollision>();
+		Box(Add<PlayerDetection>("CarZone", carObject.transform).gameObject, new Vector3(6, 4, 8), true);
 
 		scene.camera = Add("MainCamera", null, "MainCamera");
 		scene.camera.transform.position = new Vector3(0, 3, -8);

@@ -18,6 +18,7 @@ public static class Program
 		Console.WriteLine("Final state: " + scene.game.GetCurrentGameState());
 		Console.WriteLine("Time bonus: " + UserPrefs.LEVELCOMPLETE_TIMEBONUS);
 		Console.WriteLine("Coins: " + UserPrefs.LEVELCOMPLETE_TotalCoins);
+		Console.WriteLine("Total coins: " + UserPrefs.totalCoins);
 		Console.WriteLine("Unlocked level in episode " + UserPrefs.currentEpisode + ": " + UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1]);
 	}
 }

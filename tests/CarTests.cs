@@ -9,6 +9,7 @@ public class CarTests
 	{
 		UserPrefs.currentEpisode = UserPrefs.currentLevel = 1;
 		UserPrefs.unlockLevelsArrays[0] = 1;
+		int coins = UserPrefs.totalCoins;
 		LevelScene s = LevelScene.Build();
 		s.car.transform.position = new Vector3(0, 0, 290);
 		Engine.Frame();
@@ -22,7 +23,16 @@ public class CarTests
 		Assert.Equal(bonus, UserPrefs.LEVELCOMPLETE_TIMEBONUS);
 		Assert.Equal(200 + bonus, UserPrefs.LEVELCOMPLETE_TotalCoins);
 		Assert.Equal(2, PlayerPrefs.GetInt("unlockLevels0"));
+		Assert.Equal(coins + 200 + bonus, PlayerPrefs.GetInt("totalCoins"));
 		Assert.False(s.car);
+		SmoothFollow.bridgeCollider = true;
+		s = LevelScene.Build();
+		s.car.transform.position = new Vector3(0, 0, 290);
+		Engine.Frame();
+		Assert.False(SmoothFollow.bridgeCollider);
+		s.Press("onPressAccelerateForward", true);
+		Engine.Run(4f);
+		Assert.Equal(GameManager.GameState.LEVELCOMPLETE, s.game.GetCurrentGameState());
 	}
 
 	[Fact]
@@ -45,6 +55,7 @@ public class CarTests
 		Engine.Run(0.5f);
 		Assert.True(health.isDestroyed && thief.activeSelf);
 		Assert.Equal(LevelHandler.LevelState.ENEMYDESTROYED, s.level.levelState);
+		s.hud.time = 3f;
 		Engine.Run(4f);
 		Assert.False(thief.activeSelf);
 		Engine.Run(1f);
@@ -82,19 +93,24 @@ public class CarTests
 		Assert.Equal(5, UserPrefs.unlockLevelsArrays[1]);
 	}
 
-	[Fact]
-	public void ChaseFindsTheCarRetriesAndFailsWhenItGetsAway()
+	static ChaseCarFinder ChaseLevel(LevelScene s, LevelHandler.VehicleType type)
 	{
-		LevelScene s = LevelScene.Build();
+		s.level.chasedVehicleType = type;
 		ChaseCarFinder finder = s.car.gameObject.AddComponent<ChaseCarFinder>();
 		finder.arrow = s.car.arrow;
-		ChaseCarController traffic = s.trafficCar.gameObject.AddComponent<ChaseCarController>();
-		traffic.arrow = LevelScene.Add("Arrow", traffic.transform);
+		s.trafficCar.gameObject.AddComponent<ChaseCarController>().arrow = LevelScene.Add("Arrow", s.trafficCar.transform);
+		return finder;
+	}
+
+	[Fact]
+	public void ChaseStartsFromTheLevelRetriesAndFailsWhenTheCarGetsAway()
+	{
+		LevelScene s = LevelScene.Build();
+		ChaseCarFinder finder = ChaseLevel(s, LevelHandler.VehicleType.CarBlueVan);
 		MapHandler map = LevelScene.Add<MapHandler>("Map");
 		map.tag = "EnemyStop";
 		(map.targetMarker = LevelScene.Add("Marker", map.transform)).SetActive(false);
 		Engine.Frame();
-		finder.ChaseCarSelector(LevelHandler.VehicleType.CarBlueVan);
 		Assert.Null(finder.getChasedCarName());
 		Engine.Run(1f);
 		GameObject van = Setup.At(LevelScene.Add("Van", s.hud.traffic.transform), 6, 0, 30);
@@ -106,20 +122,22 @@ public class CarTests
 		Engine.Run(1.5f);
 		Assert.Equal("Van", finder.getChasedCarName());
 		Assert.True(vanChase.arrow.activeSelf && van.GetComponent<TSTrafficAI>().reservedForEventTrigger && map.targetMarker.activeSelf);
-		finder.ChaseCarSelector(LevelHandler.VehicleType.CarGreyMercedes);
+		Assert.False(LevelHandler.isToChaseSpecificCar || van.GetComponent<TSSimpleCar>().isRespawnedIgnore);
+		van.transform.position = new Vector3(0, 0, 1000);
+		Engine.Run(3.5f);
+		Assert.Equal(GameManager.GameState.CRASHED, s.game.GetCurrentGameState());
+
+		s = LevelScene.Build();
+		finder = ChaseLevel(s, LevelHandler.VehicleType.CarGreyMercedes);
+		Engine.Frame();
 		Assert.Equal("TrafficCar", finder.getChasedCarName());
-		Assert.True(traffic.arrow.activeSelf && s.trafficCar.GetComponent<TSTrafficAI>().reservedForEventTrigger);
+		GameObject arrow = s.trafficCar.GetComponent<ChaseCarController>().arrow;
+		Assert.True(arrow.activeSelf && s.trafficCar.GetComponent<TSTrafficAI>().reservedForEventTrigger);
 		finder.DisableCarArrow();
-		Assert.False(traffic.arrow.activeSelf || finder.arrow.activeSelf || s.trafficCar.GetComponent<TSTrafficAI>().reservedForEventTrigger);
+		Assert.False(arrow.activeSelf || finder.arrow.activeSelf || s.trafficCar.GetComponent<TSTrafficAI>().reservedForEventTrigger);
 		s.trafficCar.transform.position = new Vector3(0, 0, 1000);
 		Engine.Run(4f);
 		Assert.Equal(GameManager.GameState.GAMEPLAY, s.game.GetCurrentGameState());
-		finder.ChaseCar();
-		Engine.Frame();
-		Assert.Equal(s.trafficCar.transform.position.z, map.targetMarker.transform.position.z, 3);
-		s.trafficCar.transform.position = new Vector3(0, 0, 1000);
-		Engine.Run(3.5f);
-		Assert.Equal(GameManager.GameState.CRASHED, s.game.GetCurrentGameState());
 	}
 
 	[Fact]
@@ -209,16 +227,15 @@ public class CarTests
 		Engine.Run(1f);
 		Assert.True(Vector3.Distance(start, driver.transform.position) > 3f);
 		Assert.False(animator.GetBool("isPunch"));
-		GameObject police = LevelScene.Add("PoliceOnFoot", null, "Police");
-		police.AddComponent<Rigidbody>().isKinematic = true;
-		LevelScene.Box(police, Vector3.one, false);
-		police.transform.position = driver.transform.position;
+		s.Press("onClickExitCar");
+		s.hud.playermanager.transform.position = driver.transform.position;
 		Engine.Run(0.1f);
 		Assert.True(animator.GetBool("isHit") && s.hud.arrestBtn.activeSelf);
 		Assert.False(driver.GetComponent<DriverAnimationController>().policeDetector.gameObject.activeSelf);
 		driver.GetComponent<DriverAnimationController>().doFire();
 		drivers.HandsUp();
 		Assert.True(animator.GetBool("isFire") && animator.GetBool("isHandsUp"));
+		s.hud.time = 2f;
 		s.Press("OnPressArrestButton");
 		Engine.Run(3.1f);
 		Assert.Equal(GameManager.GameState.LEVELCOMPLETE, s.game.GetCurrentGameState());

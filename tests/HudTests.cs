@@ -32,29 +32,39 @@ public class HudTests
 		Assert.False(HUDMenuEventListner.isAccel || HUDMenuEventListner.isBrakePressed);
 	}
 
+	/// <summary>Drives up behind the traffic car until the front trigger offers the stop, then brakes and stops it.</summary>
+	static void DriveUpAndStop(LevelScene s)
+	{
+		s.Press("onReleaseBrake");
+		s.Press("onPressAccelerateForward", true);
+		for (int i = 0; i < 600 && !s.hud.btnCarStop.activeSelf; i++) Engine.Frame();
+		Assert.Same(s.trafficCar, s.hud.trafficCar);
+		s.Press("onReleaseAccelerateForward");
+		s.Press("onPressBrake", true);
+		s.Press("OnPressStopCarButton");
+	}
+
 	[Fact]
 	public void StoppedCarIsCheckedOnceAndLetGo()
 	{
 		LevelScene s = LevelScene.Build();
 		s.level.actionType = LevelHandler.ActionTypes.Dialogue;
+		s.trafficCar.transform.position = new Vector3(0, 0, 15);
 		Engine.Frame();
-		s.hud.EnableStopCarButton(true, s.trafficCar);
-		Assert.True(s.hud.btnCarStop.activeSelf);
-		s.Press("OnPressStopCarButton");
+		DriveUpAndStop(s);
 		Engine.Run(0.5f);
 		GameObject driver = s.driverManager.getDriver();
 		Assert.True(s.trafficCar.stopCar && driver.activeSelf && s.hud.btnCarGo.activeSelf && s.hud.challanBtn.activeSelf && s.hud.issueWarningBtn.activeSelf);
-		Assert.False(s.hud.btnCarStop.activeSelf);
+		Assert.False(s.hud.btnCarStop.activeSelf || s.hud.exitCarBtn.activeSelf);
 		s.Press("onClickEIssueWarning");
-		Assert.True(s.trafficCar.isStoppedBefore && driver.GetComponent<Animator>().GetBool("isTalking"));
+		Assert.True(s.trafficCar.isStoppedBefore && driver.GetComponent<Animator>().GetBool("isTalking") && s.hud.exitCarBtn.activeSelf);
 		Assert.False(s.hud.challanBtn.activeSelf || s.hud.issueWarningBtn.activeSelf);
 		Engine.Run(21f);
 		Assert.True(s.trafficCar.stopCar);
 		s.Press("OnPressGoCarButton");
 		Engine.Run(0.5f);
 		Assert.False(s.trafficCar.stopCar || driver.activeSelf || s.hud.btnCarGo.activeSelf);
-		s.hud.EnableStopCarButton(true, s.trafficCar);
-		s.Press("OnPressStopCarButton");
+		DriveUpAndStop(s);
 		Engine.Run(1.5f);
 		Assert.False(s.trafficCar.stopCar);
 		Assert.True(s.hud.tutorialPanel.activeSelf);
@@ -64,13 +74,15 @@ public class HudTests
 	public void UncheckedStoppedCarDrivesOnAfterTwentySeconds()
 	{
 		LevelScene s = LevelScene.Build();
+		s.trafficCar.transform.position = new Vector3(0, 0, 6);
 		Engine.Frame();
-		s.hud.EnableStopCarButton(true, s.trafficCar);
-		s.Press("OnPressStopCarButton");
+		DriveUpAndStop(s);
 		Engine.Run(19.5f);
 		Assert.True(s.trafficCar.stopCar);
 		Engine.Run(1f);
 		Assert.False(s.trafficCar.stopCar || s.driverManager.getDriver().activeSelf || s.hud.btnCarGo.activeSelf);
+		Assert.False(s.hud.challanBtn.activeSelf || s.hud.issueWarningBtn.activeSelf);
+		Assert.True(s.hud.exitCarBtn.activeSelf);
 	}
 
 	[Fact]
@@ -140,6 +152,7 @@ public class HudTests
 		Engine.Run(1f);
 		Assert.False(s.hud.tutorialPanel.activeSelf);
 		Assert.True(s.hud.GetRemainingTime() < paused);
+		s.Press("onClickExitCar");
 		s.hud.time = 0.1f;
 		Engine.Run(0.5f);
 		Assert.Equal(GameManager.GameState.TIMEOVER, s.game.GetCurrentGameState());
@@ -200,25 +213,24 @@ public class HudTests
 	}
 
 	[Fact]
-	public void PoliceOnFootNearTheCarShowsTheEnterButton()
+	public void PoliceGetsOutWalksAwayAndBackAndGetsIn()
 	{
 		LevelScene s = LevelScene.Build();
-		LevelScene.Box(LevelScene.Add<PlayerDetection>("CarZone", s.car.transform).gameObject, new Vector3(6, 4, 8), true);
-		GameObject police = Setup.At(LevelScene.Add("PoliceOnFoot", null, "Police"), 10, 0, 0);
-		Rigidbody walk = police.AddComponent<Rigidbody>();
-		walk.useGravity = false;
-		LevelScene.Box(police, Vector3.one, false);
 		Engine.Frame();
+		GameObject police = s.hud.playermanager.gameObject;
+		s.Press("onClickExitCar");
+		Assert.True(police.activeSelf && s.hud.joystick.activeSelf && s.hud.enterCarBtn.activeSelf);
+		Assert.False(s.hud.exitCarBtn.activeSelf);
+		Assert.Equal(2f, Vector3.Distance(police.transform.position, s.car.transform.position), 3);
+		Rigidbody walk = police.GetComponent<Rigidbody>();
 		walk.velocity = new Vector3(-5, 0, 0);
 		Engine.Run(1.5f);
-		Assert.True(s.hud.enterCarBtn.activeSelf && PlayerDetection.playerDetected);
+		Assert.False(s.hud.enterCarBtn.activeSelf || PlayerDetection.playerDetected);
 		walk.velocity = new Vector3(5, 0, 0);
 		Engine.Run(1.5f);
-		Assert.False(s.hud.enterCarBtn.activeSelf || PlayerDetection.playerDetected);
-		police.transform.position = Vector3.zero;
-		Engine.Frame(0.02f);
+		Assert.True(s.hud.enterCarBtn.activeSelf && PlayerDetection.playerDetected);
 		s.Press("onClickEnterCar");
-		Assert.False(s.hud.enterCarBtn.activeSelf);
+		Assert.False(police.activeSelf || s.hud.joystick.activeSelf || s.hud.enterCarBtn.activeSelf);
 		Assert.True(s.hud.exitCarBtn.activeSelf);
 		Assert.Equal(LevelHandler.LevelState.ENTERCAR, s.level.levelState);
 	}

@@ -1,7 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no members; attaching it adds no behaviour.
+/// A trigger at the police car's front: a traffic car entering it offers the stop button for that
+/// car, and leaving withdraws it.
 /// </summary>
 public class FrontSideCollision : MonoBehaviour {
+	void OnTriggerEnter(Collider collisionInfo){
+		TSSimpleCar trafficCar = collisionInfo.GetComponent<TSSimpleCar>();
+		if(trafficCar){
+			GameObject.FindWithTag("Hud").GetComponent<HUDMenuEventListner>().EnableStopCarButton(true, trafficCar);
+		}
+	}
+	void OnTriggerExit(Collider collisionInfo){
+		if(collisionInfo.GetComponent<TSSimpleCar>()){
+			GameObject.FindWithTag("Hud").GetComponent<HUDMenuEventListner>().EnableStopCarButton(false);
+		}
+	}
 }

@@ -255,6 +255,7 @@ public class HUDMenuEventListner : MonoBehaviour
 				EnableGoCarButton(false);
 				isCarStopped = false;
 				SingeltonBase<LevelHandler>.Instance.HideDriver();
+				DisablePoliceOptions();
 				carStoppedTime = 0;
 				isInsideRedSpot = false;
 			}
@@ -570,9 +571,13 @@ public class HUDMenuEventListner : MonoBehaviour
 		challanBtn.SetActive(chBtn);
 	}
 
+	/// <summary>
+	/// Closes the police options; the exit button shows again while the police is in the car.
+	/// </summary>
 	public void DisablePoliceOptions() {
 		issueWarningBtn.SetActive(false);
 		challanBtn.SetActive(false);
+		exitCarBtn.SetActive(!playermanager.gameObject.activeSelf);
 	}
 
 	public void onClickChallanbtn() {

@@ -14,7 +14,25 @@ public class LevelHandler : SingeltonBase<LevelHandler> {
 
 	/// <summary>Set per level in the scene.</summary>
 	public ActionTypes actionType;
+	/// <summary>Set per level in the scene: the car a chase level asks the player's ChaseCarFinder for.</summary>
+	public VehicleType chasedVehicleType;
 	public LevelState levelState;
+	ChaseCarFinder chaseCarFinder;
+
+	void Start() {
+		chaseCarFinder = FindObjectOfType<WheelControllerGenericNew>().GetComponent<ChaseCarFinder>();
+		if (chaseCarFinder) {
+			chaseCarFinder.ChaseCarSelector(chasedVehicleType);
+		}
+	}
+
+	/// <summary>Once the finder has found the level's car, the chase starts.</summary>
+	void Update() {
+		if (isToChaseSpecificCar && chaseCarFinder) {
+			isToChaseSpecificCar = false;
+			chaseCarFinder.ChaseCar();
+		}
+	}
 
 	public ActionTypes GetCurrentActionState() {
 		return actionType;
@@ -51,12 +69,25 @@ public class LevelHandler : SingeltonBase<LevelHandler> {
 			hud.DisablePoliceOptions();
 			break;
 		case LevelState.ARRESTED:
+			WheelControllerGenericNew.isLevelFinished = true;
 			FindObjectOfType<WheelControllerGenericNew>().levelCompleted(1f);
 			break;
 		case LevelState.ENEMYDESTROYED:
+			WheelControllerGenericNew.isLevelFinished = true;
 			// Completes 5 s on, after the wreck is hidden (4 s): the player's car, which hides it,
 			// is removed at completion.
 			FindObjectOfType<WheelControllerGenericNew>().levelCompleted(3f);
+			break;
+		case LevelState.EXITCAR:
+			// The police on foot gets out beside the police car; the joystick plug-in walks it.
+			Transform policeCar = FindObjectOfType<WheelControllerGenericNew>().transform;
+			hud.playermanager.transform.position = policeCar.position - policeCar.right * 2f;
+			hud.playermanager.gameObject.SetActive(true);
+			EnableJoyStick(true);
+			break;
+		case LevelState.ENTERCAR:
+			hud.playermanager.gameObject.SetActive(false);
+			EnableJoyStick(false);
 			break;
 		}
 	}

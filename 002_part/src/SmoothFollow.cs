@@ -20,6 +20,10 @@ public class SmoothFollow : MonoBehaviour {
 
 	bool isLoopCam;
 
+	void Start () {
+		bridgeCollider = false;
+	}
+
 	public void SetCameraAngle(int angle) {
 		distance = angleDistances[angle - 1];
 		height = angleHeights[angle - 1];

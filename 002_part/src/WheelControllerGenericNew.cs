@@ -6,7 +6,7 @@ public class WheelControllerGenericNew : MonoBehaviour {
 	public GameObject arrow;
 	private bool isToBrake;
 	/// <summary>
-	/// Static: shared by every instance and kept across scene loads.
+	/// Static: shared by every instance; cleared when a level's car starts.
 	/// </summary>
 	public static bool isLevelFinished = false;
 	public static bool isToEpisode;
@@ -20,6 +20,7 @@ public class WheelControllerGenericNew : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		isLevelFinished = false;
 	    thiefCarCurrentHealth = LevelHandler.thiefCarHealth;
 	}
 	// Update is called once per frame
@@ -200,6 +201,7 @@ public class WheelControllerGenericNew : MonoBehaviour {
 		}
 		
 		SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.LEVELSUCCESSSOUND ,GameManager.GameState.LEVELCOMPLETE);
+		UserPrefs.totalCoins += UserPrefs.LEVELCOMPLETE_TotalCoins;
 		UserPrefs.Save();
 		// The car object is removed after progress is saved.
 		Destroy(this.gameObject);
