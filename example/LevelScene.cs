@@ -28,6 +28,12 @@ public class LevelScene
 		return Add(name, parent).AddComponent<T>();
 	}
 
+	public static GameObject At(GameObject g, float x, float y, float z)
+	{
+		g.transform.position = new Vector3(x, y, z);
+		return g;
+	}
+
 	public static BoxCollider Box(GameObject g, Vector3 size, bool isTrigger)
 	{
 		BoxCollider box = g.AddComponent<BoxCollider>();

@@ -1,12 +1,17 @@
 // The start: what Unity would do for one level. It builds the level's scene from the real scripts,
-// holds the HUD's accelerate button and runs the frame loop until the level ends.
+// holds the HUD's accelerate button and runs the frame loop until the level ends. With "race", it
+// runs the race parts' example (RaceScene) instead.
 using System;
 using UnityEngine;
 
 public static class Program
 {
-	public static void Main()
+	public static void Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "race") {
+			RaceScene.Run();
+			return;
+		}
 		LevelScene scene = LevelScene.Build();
 		Engine.Run(0.5f);
 		scene.Press("onPressAccelerateForward", true);

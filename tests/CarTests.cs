@@ -113,7 +113,7 @@ public class CarTests
 		Engine.Frame();
 		Assert.Null(finder.getChasedCarName());
 		Engine.Run(1f);
-		GameObject van = Setup.At(LevelScene.Add("Van", s.hud.traffic.transform), 6, 0, 30);
+		GameObject van = LevelScene.At(LevelScene.Add("Van", s.hud.traffic.transform), 6, 0, 30);
 		van.AddComponent<TSTrafficAI>();
 		van.AddComponent<TSSimpleCar>();
 		ChaseCarController vanChase = van.AddComponent<ChaseCarController>();
@@ -150,7 +150,7 @@ public class CarTests
 		DropStones stones = Setup.Trigger("StonesZone", 20).AddComponent<DropStones>();
 		stones.obj = LevelScene.Add("Stones");
 		stones.obj.AddComponent<Rigidbody>().isKinematic = true;
-		Rigidbody other = Setup.At(LevelScene.Add("OtherCar"), 0, 0, 8).AddComponent<Rigidbody>();
+		Rigidbody other = LevelScene.At(LevelScene.Add("OtherCar"), 0, 0, 8).AddComponent<Rigidbody>();
 		LevelScene.Box(other.gameObject, Vector3.one, false);
 		other.useGravity = false;
 		other.velocity = new Vector3(0, 0, 20);

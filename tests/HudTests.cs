@@ -25,6 +25,16 @@ public class HudTests
 		s.Press("onPressAccelerateBack", true);
 		Engine.Run(1f);
 		Assert.True(Vector3.Dot(s.carBody.velocity, s.car.transform.forward) < -1f);
+		s.carBody.velocity = s.car.transform.forward * -25f;
+		s.Press("onReleaseAccelerateBack");
+		s.Press("onPressAccelerateForward", true);
+		Engine.Run(0.5f);
+		Assert.True(Vector3.Dot(s.carBody.velocity, s.car.transform.forward) > -24f);
+		s.Press("onReleaseAccelerateForward");
+		s.carBody.velocity = s.car.transform.forward * 50f;
+		s.Press("onPressAccelerateBack", true);
+		Engine.Run(0.5f);
+		Assert.True(Vector3.Dot(s.carBody.velocity, s.car.transform.forward) < 49f);
 		s.Press("onReleaseAccelerateBack");
 		s.game.gameState = GameManager.GameState.PAUSED;
 		s.Press("onPressAccelerateForward", true);

@@ -31,14 +31,14 @@ public class RaceTests
 	public void SensorListsObstaclesAndDropsThoseOutsideOneASecond()
 	{
 		Engine.Reset();
-		IRDSCarControllerAI car = Setup.RaceCar("Car", 0, false);
+		IRDSCarControllerAI car = RaceScene.RaceCar("Car", 0, false);
 		GameObject sensor = LevelScene.Add("Sensor", car.transform);
 		IRDSObstacleSensor sensing = sensor.AddComponent<IRDSObstacleSensor>();
 		sensing.obstacleSensor = LevelScene.Box(sensor, new Vector3(10, 4, 30), true);
 		IRDSObstacle[] obstacles = new IRDSObstacle[3];
 		string[] tags = { "obstacle", "flag", "Untagged" };
 		for (int i = 0; i < 3; i++) {
-			obstacles[i] = Setup.At(LevelScene.Add("Obstacle" + i, null, tags[i]), 0, 0, 5 + i).AddComponent<IRDSObstacle>();
+			obstacles[i] = LevelScene.At(LevelScene.Add("Obstacle" + i, null, tags[i]), 0, 0, 5 + i).AddComponent<IRDSObstacle>();
 			LevelScene.Box(obstacles[i].gameObject, Vector3.one, false);
 		}
 		Engine.Run(1.5f);
@@ -59,7 +59,7 @@ public class RaceTests
 		Rigidbody body = chassis.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		body.velocity = new Vector3(10, 0, 0);
-		GameObject cab = Setup.At(LevelScene.Add("Cab", chassis.transform), 0, 0, 0);
+		GameObject cab = LevelScene.At(LevelScene.Add("Cab", chassis.transform), 0, 0, 0);
 		cab.transform.eulerAngles = new Vector3(0, 90, 0);
 		IRDSObstacle obstacle = cab.AddComponent<IRDSObstacle>();
 		BoxCollider box = LevelScene.Box(cab, new Vector3(2, 1, 4), false);
@@ -80,8 +80,8 @@ public class RaceTests
 	public void CameraFollowsBehindAtTheViewsHeightAndDistance()
 	{
 		Engine.Reset();
-		IRDSCarCamera cam = Setup.RaceCamera(false);
-		IRDSCarControllerAI car = Setup.RaceCar("Car", 0, true, "ExteriorViewFar");
+		IRDSCarCamera cam = RaceScene.RaceCamera(false);
+		IRDSCarControllerAI car = RaceScene.RaceCar("Car", 0, true, "ExteriorViewFar");
 		LevelScene.Add<IRDSLevelLoadVariables>("Level").preferredCameraView = "ExteriorViewFar";
 		Engine.Run(3f);
 		Near(new Vector3(0, 2, -6), cam.transform.position);
@@ -96,14 +96,14 @@ public class RaceTests
 	public void CameraMountsSidesAndObstaclePullIn()
 	{
 		Engine.Reset();
-		IRDSCarCamera cam = Setup.RaceCamera(false);
-		IRDSCarControllerAI car = Setup.RaceCar("Car", 0, true, "ExteriorViewFar", "Hood", "Side");
+		IRDSCarCamera cam = RaceScene.RaceCamera(false);
+		IRDSCarControllerAI car = RaceScene.RaceCar("Car", 0, true, "ExteriorViewFar", "Hood", "Side");
 		Transform hood = car.transform.FindChild("Hood");
 		hood.localPosition = new Vector3(0, 1, 1);
 		hood.GetComponent<IRDSCameraPosition>().b = 0;
 		hood.GetComponent<IRDSCameraPosition>().fieldOfView = 45;
 		car.transform.FindChild("Side").GetComponent<IRDSCameraPosition>().distanceSides = new Vector3(4, 1, 0);
-		LevelScene.Box(Setup.At(LevelScene.Add("Wall"), 0, 0, -3), new Vector3(10, 10, 0.5f), false);
+		LevelScene.Box(LevelScene.At(LevelScene.Add("Wall"), 0, 0, -3), new Vector3(10, 10, 0.5f), false);
 		Engine.Run(3f);
 		Near(new Vector3(0, 1, -2.47f), cam.transform.position, 0.05f);
 		cam.changeView();
@@ -119,9 +119,9 @@ public class RaceTests
 	public void CameraChangesTargetsByIdPlayerAndRacePosition()
 	{
 		Engine.Reset();
-		IRDSCarCamera cam = Setup.RaceCamera(false);
+		IRDSCarCamera cam = RaceScene.RaceCamera(false);
 		LevelScene.Add<IRDSStatistics>("Statistics");
-		IRDSCarControllerAI a = Setup.RaceCar("A", 0, true, "V"), b = Setup.RaceCar("B", 40, false, "V"), c = Setup.RaceCar("C", 20, true, "V");
+		IRDSCarControllerAI a = RaceScene.RaceCar("A", 0, true, "V"), b = RaceScene.RaceCar("B", 40, false, "V"), c = RaceScene.RaceCar("C", 20, true, "V");
 		int changes = 0;
 		cam.onTargetChanged = () => changes++;
 		Engine.Run(0.2f);
@@ -137,7 +137,7 @@ public class RaceTests
 		cam.changeTargetbyPositionBackwards();
 		Assert.Same(c, IRDSStatistics.GN);
 		Assert.Equal(5, changes);
-		IRDSCarControllerAI d = Setup.RaceCar("D", 60, false, "V");
+		IRDSCarControllerAI d = RaceScene.RaceCar("D", 60, false, "V");
 		cam.AddOpponent(d.GetCarInputs());
 		cam.changeTarget(d.GetCarInputs().GetInstanceID());
 		Assert.Same(d, IRDSStatistics.GN);
@@ -153,9 +153,9 @@ public class RaceTests
 	public void CameraViewsSkipEmptySlotsAndExteriorsFollowTheCar()
 	{
 		Engine.Reset();
-		IRDSCarCamera cam = Setup.RaceCamera(false);
-		IRDSCarControllerAI a = Setup.RaceCar("A", 0, true, "ExteriorViewFar", "Hood", "Roof");
-		IRDSCarControllerAI b = Setup.RaceCar("B", 20, false, "ExteriorViewNear");
+		IRDSCarCamera cam = RaceScene.RaceCamera(false);
+		IRDSCarControllerAI a = RaceScene.RaceCar("A", 0, true, "ExteriorViewFar", "Hood", "Roof");
+		IRDSCarControllerAI b = RaceScene.RaceCar("B", 20, false, "ExteriorViewNear");
 		Engine.Run(0.1f);
 		Assert.Equal("Hood", cam.changeView().name);
 		Assert.Equal("Roof", cam.changeView().name);
@@ -171,13 +171,15 @@ public class RaceTests
 	public void RoadsideCameraJumpsToTheNearestPointAndZooms()
 	{
 		Engine.Reset();
-		IRDSCarCamera cam = Setup.RaceCamera(false);
-		IRDSCarControllerAI car = Setup.RaceCar("Car", 0, true, "V");
+		IRDSCarCamera cam = RaceScene.RaceCamera(false);
+		IRDSCarControllerAI car = RaceScene.RaceCar("Car", 0, true, "V");
 		GameObject points = LevelScene.Add("RoadCamera_Pos");
-		for (int i = 0; i < 3; i++) Setup.At(LevelScene.Add("Point" + i, points.transform), 10, 0, 50 * i);
+		for (int i = 0; i < 3; i++) LevelScene.At(LevelScene.Add("Point" + i, points.transform), 10, 0, 50 * i);
 		Engine.Run(0.2f);
 		cam.ActivateRoadCamera();
 		Assert.Equal(0f, AudioListener.volume);
+		Engine.Frame();
+		Near(new Vector3(10, 0, 0), cam.transform.position, 0.01f);
 		car.transform.position = new Vector3(0, 0, 45);
 		Engine.Frame();
 		Engine.Frame();
@@ -187,14 +189,17 @@ public class RaceTests
 		Engine.Run(3f);
 		Near(new Vector3(0, 1, 41), cam.transform.position);
 		Assert.True(AudioListener.volume >= 1f);
+		cam.ActivateRoadCamera();
+		Engine.Frame();
+		Near(new Vector3(10, 0, 50), cam.transform.position, 0.01f);
 	}
 
 	[Fact]
 	public void OverviewFliesTheTrackUntilAKeyThenWatchesTheStartCar()
 	{
 		Engine.Reset();
-		IRDSCarCamera cam = Setup.RaceCamera(true);
-		IRDSCarControllerAI car = Setup.RaceCar("Car", 0, true, "V");
+		IRDSCarCamera cam = RaceScene.RaceCamera(true);
+		IRDSCarControllerAI car = RaceScene.RaceCar("Car", 0, true, "V");
 		Engine.Run(1f);
 		Transform dummy = GameObject.Find("DummyCamTarget").transform;
 		Assert.Same(dummy, cam.GetTarget());
@@ -204,8 +209,12 @@ public class RaceTests
 		Input.anyKey = false;
 		Assert.False(IRDSCarCamera.GetInitialView());
 		Assert.Same(car.transform, cam.GetTarget().root);
+		cam.changeView();
 		IRDSCarCamera.SetInitialView(true);
 		cam.Initialize();
 		Assert.Same(dummy, cam.GetTarget());
+		Input.anyKey = true;
+		Engine.Run(0.1f);
+		Assert.Same(car, IRDSStatistics.GN);
 	}
 }

@@ -80,6 +80,8 @@ public class IRDSCarCamera : MonoBehaviour
     public void ActivateRoadCamera()
     {
         StartCoroutine(AudioTempAtenuation(0.1f));
+        // No point is last used yet, so the first frame cuts to the nearest one.
+        lastPointIndex = -1;
         g = true;
     }
 
@@ -405,6 +407,7 @@ public class IRDSCarCamera : MonoBehaviour
         this.targetAssigned = false;
         this.targetIndex = 0;
         this.lastPointIndex = 0;
+        this.c = null;
         // Start is called again after clearing the state, so the camera can be rebuilt for a new
         // race without being re-created.
         Start();

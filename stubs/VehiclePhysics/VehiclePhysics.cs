@@ -19,7 +19,8 @@ public class VehicleControl : MonoBehaviour
 			speed = Mathf.MoveTowards(speed, 0f, brakePower * Time.deltaTime);
 		} else {
 			float throttle = Mathf.Clamp01(HUDMenuEventListner.accelPressedTime) - Mathf.Clamp01(HUDMenuEventListner.reversePressedTime);
-			if (speed < maxSpeed && speed > -maxSpeed / 2f) {
+			// Past a limit, only the throttle that pushes further past it is blocked.
+			if ((speed < maxSpeed || throttle < 0f) && (speed > -maxSpeed / 2f || throttle > 0f)) {
 				speed += throttle * power * Time.deltaTime;
 			}
 		}
