@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The level's state and action. A new state is handed to the driver on foot and the HUD.
+/// The level's state, action and chased car. A new state is handed to the driver on foot and the
+/// HUD; at start, a chase level asks the player's ChaseCarFinder for its car.
 /// </summary>
 public class LevelHandler : SingeltonBase<LevelHandler> {
 
