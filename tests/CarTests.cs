@@ -123,6 +123,7 @@ public class CarTests
 		Assert.Equal("Van", finder.getChasedCarName());
 		Assert.True(vanChase.arrow.activeSelf && van.GetComponent<TSTrafficAI>().reservedForEventTrigger && map.targetMarker.activeSelf);
 		Assert.False(LevelHandler.isToChaseSpecificCar || van.GetComponent<TSSimpleCar>().isRespawnedIgnore);
+		Assert.Equal(van.transform.position.z, map.targetMarker.transform.position.z, 3);
 		van.transform.position = new Vector3(0, 0, 1000);
 		Engine.Run(3.5f);
 		Assert.Equal(GameManager.GameState.CRASHED, s.game.GetCurrentGameState());
