@@ -27,12 +27,14 @@ public class CarTests
 		Assert.False(s.car);
 		SmoothFollow.bridgeCollider = true;
 		s = LevelScene.Build();
-		s.car.transform.position = new Vector3(0, 0, 290);
 		Engine.Frame();
-		Assert.False(SmoothFollow.bridgeCollider);
-		s.Press("onPressAccelerateForward", true);
-		Engine.Run(4f);
+		Assert.False(SmoothFollow.bridgeCollider || WheelControllerGenericNew.isLevelFinished);
+		s.Press("OnPressArrestButton");
+		Engine.Run(3.1f);
 		Assert.Equal(GameManager.GameState.LEVELCOMPLETE, s.game.GetCurrentGameState());
+		Assert.Equal(0, UserPrefs.LEVELCOMPLETE_TotalCoins);
+		Assert.Equal(coins + 200 + bonus, UserPrefs.totalCoins);
+		Assert.Equal(coins + 200 + bonus, PlayerPrefs.GetInt("totalCoins"));
 	}
 
 	[Fact]

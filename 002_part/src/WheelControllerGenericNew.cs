@@ -6,7 +6,7 @@ public class WheelControllerGenericNew : MonoBehaviour {
 	public GameObject arrow;
 	private bool isToBrake;
 	/// <summary>
-	/// Static: shared by every instance; cleared when a level's car starts.
+	/// Static: shared by every instance; cleared, with the level-complete coins, when a level's car starts.
 	/// </summary>
 	public static bool isLevelFinished = false;
 	public static bool isToEpisode;
@@ -21,6 +21,7 @@ public class WheelControllerGenericNew : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		isLevelFinished = false;
+		UserPrefs.LEVELCOMPLETE_TIMEBONUS = UserPrefs.LEVELCOMPLETE_TotalCoins = 0;
 	    thiefCarCurrentHealth = LevelHandler.thiefCarHealth;
 	}
 	// Update is called once per frame
