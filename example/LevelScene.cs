@@ -102,8 +102,7 @@ public class LevelScene
 			Box(driver.policeDetector.gameObject, new Vector3(2, 2, 2), true);
 			driver.policeDetector.gameObject.SetActive(false);
 			driver.gameObject.SetActive(false);
-			drivers.target[i] = Add("RunTarget" + i).transform;
-			drivers.target[i].position = new Vector3(-20 + 20 * i, 0, 60);
+			drivers.target[i] = At(Add("RunTarget" + i), -20 + 20 * i, 0, 60).transform;
 			drivers.target[i].gameObject.SetActive(false);
 		}
 
@@ -128,18 +127,15 @@ public class LevelScene
 		front.AddComponent<FrontSideCollision>();
 		Box(Add<PlayerDetection>("CarZone", carObject.transform).gameObject, new Vector3(6, 4, 8), true);
 
-		scene.camera = Add("MainCamera", null, "MainCamera");
-		scene.camera.transform.position = new Vector3(0, 3, -8);
+		scene.camera = At(Add("MainCamera", null, "MainCamera"), 0, 3, -8);
 		scene.camera.AddComponent<Camera>();
 		scene.camera.AddComponent<SmoothFollow>().target = carObject.transform;
 		scene.camera.AddComponent<VehicleCamera>().target = carObject.transform;
 		scene.camera.AddComponent<MotionBlur>().enabled = false;
 
-		scene.checkpoint = Add("RespawnTrigger");
-		scene.checkpoint.transform.position = new Vector3(0, 0, 100);
+		scene.checkpoint = At(Add("RespawnTrigger"), 0, 0, 100);
 		Box(scene.checkpoint, new Vector3(12, 4, 1), true);
-		scene.finish = Add("LevelCompleteTrigger");
-		scene.finish.transform.position = new Vector3(0, 0, 300);
+		scene.finish = At(Add("LevelCompleteTrigger"), 0, 0, 300);
 		Box(scene.finish, new Vector3(12, 4, 2), true);
 
 		GameObject container = Add("TrafficCarsContainer");
