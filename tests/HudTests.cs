@@ -40,6 +40,11 @@ public class HudTests
 		s.Press("onPressAccelerateForward", true);
 		s.Press("onPressBrake", true);
 		Assert.False(HUDMenuEventListner.isAccel || HUDMenuEventListner.isBrakePressed);
+		s.game.gameState = GameManager.GameState.GAMEPLAY;
+		s.Press("onPressAccelerateForward", true);
+		Object.Destroy(s.hud.gameObject);
+		Engine.Frame();
+		Assert.Equal(1f, GameObject.Find("SoundManager").GetComponent<AudioSource>().volume);
 	}
 
 	/// <summary>Drives up behind the traffic car until the front trigger offers the stop, then brakes and stops it.</summary>

@@ -127,8 +127,9 @@ public class HUDMenuEventListner : MonoBehaviour
 			SingeltonBase<GAManager>.Instance.LogDesignEvent("LevelStart::Level" + UserPrefs.currentLevel);
 			orientation = Input.deviceOrientation;
 			// These input flags are static, so they keep their values across scene reloads. They
-			// are cleared here so a new level never starts with a held accelerator or turn.
+			// are cleared here so a new level never starts with a held accelerator, boost or turn.
 			isBrakePressed = false;
+			isBoost			=	false;
 			isReverse		=	false;
 			isAccel   		= 	false;
 			isLeft    		= 	false;
@@ -157,8 +158,8 @@ public class HUDMenuEventListner : MonoBehaviour
 			boostArrowIndicator.SetActive(false);
 
 			soundManagerAudio =  GameObject.Find("SoundManager").GetComponent<AudioSource>();
-			// Music is halved while this HUD exists. OnDestroy doubles it back, so the two must
-			// stay paired.
+			// Music is halved while this HUD exists. OnDestroy doubles it back, and undoes a held
+			// accelerator's cut, so the two must stay paired.
 			soundManagerAudio.volume /= 2;
 
 			SingeltonBase<SubMenusManager>.Instance.SetHud(this.gameObject);
@@ -188,7 +189,7 @@ public class HUDMenuEventListner : MonoBehaviour
 
 		void OnDestroy() {
 			if (soundManagerAudio) {
-				soundManagerAudio.volume *= 2;
+				soundManagerAudio.volume *= soundChanged ? 8 : 2;
 			}
 		}
 
@@ -208,13 +209,16 @@ public class HUDMenuEventListner : MonoBehaviour
 			tutorialPanel.transform.FindChild("tutorialLabel").GetComponent<UILabel>().text = tutorialText;
 		}
 
-		void FixedUpdate () {
-
-			// Any click or tap anywhere closes the tutorial and lets the timer run again.
+		void Update () {
+			// Any click or tap anywhere closes the tutorial and lets the timer run again. A tap is
+			// read once a frame, as the device reports it.
 			if (isTutorialShown && Input.GetMouseButtonDown(0)) {
 				isTutorialShown = false;
 				tutorialPanel.SetActive(false);
 			}
+		}
+
+		void FixedUpdate () {
 
 			if (boostIndicator) {
 				boostBtn.GetComponent<TweenScale>().enabled = true;

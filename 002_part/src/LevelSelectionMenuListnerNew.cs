@@ -25,7 +25,7 @@ public class LevelSelectionMenuListnerNew : MonoBehaviour {
 						// current episode.
 						if(levelChoosed <= UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1]) {
 								UserPrefs.currentLevel = int.Parse(gameObject.name);
-								UserPrefs.currentEpisode =  UserPrefs.currentLevel <= 24 ? 1 : 1;
+								UserPrefs.currentEpisode =  UserPrefs.currentLevel <= 24 ? 1 : 2;
 								// This wraps to 1..24: 24 stays 24 and 25 becomes 1.
 								UserPrefs.currentLevel = UserPrefs.currentLevel % 24;
 								UserPrefs.currentLevel = UserPrefs.currentLevel == 0 ? 24 : UserPrefs.currentLevel;
