@@ -162,7 +162,11 @@ public class RaceTests
 		Assert.Same(a.transform, cam.changeView());
 		Assert.Equal("Roof", cam.changeView("Roof").name);
 		Assert.Same(a.transform, cam.changeView("Missing"));
+		cam.changeView("Roof");
+		cam.ActivateRoadCamera();
 		cam.changeTarget();
+		Assert.Same(b.transform, cam.GetTarget());
+		cam.DeactivateRoadCamera();
 		Assert.Same(b, IRDSStatistics.GN);
 		Assert.Same(b.transform, cam.changeView());
 	}

@@ -533,22 +533,21 @@ public class IRDSCarCamera : MonoBehaviour
             if (IRDSWPManager.Gs != null)
             {
                 waypointOffset = (IRDSWPManager.Gs)[this.pointIndex].InverseTransformPoint(this.c.position);
+                // Each step the dummy target is pushed toward the current waypoint. The Slerp
+                // factor grows as the offset shrinks: at 10 units it is 100 / 10 = 10 times
+                // deltaTime, and at 5 units 20 times. The result is scaled by initialViewSpeed.
+                this.overviewVelocity = Vector3.Slerp(this.overviewStart, this.c.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), (100 / waypointOffset.magnitude) * Time.deltaTime)* this.initialViewSpeed;
+                // Velocity is set in the dummy's local space and turned to world space. The
+                // extra initialViewSpeed / 5 upward term keeps the flythrough climbing a
+                // little, for example 10 units per second at the default speed of 50.
+                this.targetRigidbody.velocity = this.c.TransformDirection(new Vector3(this.overviewVelocity.x, (this.overviewVelocity.y + this.initialViewSpeed / 5f), this.overviewVelocity.z));
+
+                if(useTargetUpVector)
+                    this.c.LookAt((IRDSWPManager.Gs)[this.pointIndex].position, (IRDSWPManager.Gs)[this.pointIndex].up);
+                else
+                    this.c.LookAt((IRDSWPManager.Gs)[this.pointIndex].position);
                 if (waypointOffset.magnitude <= 15)
                 {
-                    // Closer than 15 units to the current waypoint, the dummy target is pushed
-                    // toward it. The Slerp factor grows as the offset shrinks: at 10 units it is
-                    // 100 / 10 = 10 times deltaTime, and at 5 units 20 times. The result is scaled
-                    // by initialViewSpeed.
-                    this.overviewVelocity = Vector3.Slerp(this.overviewStart, this.c.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), (100 / waypointOffset.magnitude) * Time.deltaTime)* this.initialViewSpeed;
-                    // Velocity is set in the dummy's local space and turned to world space. The
-                    // extra initialViewSpeed / 5 upward term keeps the flythrough climbing a
-                    // little, for example 10 units per second at the default speed of 50.
-                    this.targetRigidbody.velocity = this.c.TransformDirection(new Vector3(this.overviewVelocity.x, (this.overviewVelocity.y + this.initialViewSpeed / 5f), this.overviewVelocity.z));
-
-                    if(useTargetUpVector)
-                        this.c.LookAt((IRDSWPManager.Gs)[this.pointIndex].position, (IRDSWPManager.Gs)[this.pointIndex].up);
-                    else
-                        this.c.LookAt((IRDSWPManager.Gs)[this.pointIndex].position);
                     // Only after reaching the current waypoint does the overview move on to the
                     // next one, wrapping back to index 0 at the end of the list.
                     this.pointIndex++;
@@ -574,8 +573,9 @@ public class IRDSCarCamera : MonoBehaviour
         StartCoroutine (AudioTempAtenuation(0.1f));
         if (cars.Count > 0)
         {
-            // View changes are ignored in road mode, and the current target is returned.
-            if (g)
+            // View changes are ignored in road mode, and the current target is returned, unless
+            // the target has no view in this slot.
+            if (g && cameraViews[targetIndex, viewIndex])
                 return c;
             if (viewIndex < (cameraViews.GetLength(1) - 1))
             {
