@@ -1,5 +1,5 @@
 // The race parts' example (`dotnet run --project example -- race`): a small race scene built in code
-// from the race system's components (001_part) as a Unity race scene would hold them: a track of
+// from the race system's components (Assets/IRDS) as a Unity race scene would hold them: a track of
 // waypoints, three cars driving along it with two views each, the race camera, the per-car HUD and
 // an obstacle in front of one car's sensor. The tests build their race scenes with the same pieces.
 using System;
