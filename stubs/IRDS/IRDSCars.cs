@@ -1,5 +1,5 @@
-// Stand-in for the race system's car parts that the first commit does not hold: the car's inputs,
-// its AI with the waypoints it follows, and the waypoint manager.
+// Stand-in for the race system's car parts that the project does not hold: the car's inputs, its
+// AI with the waypoints it follows, and the waypoint manager.
 using System.Collections.Generic;
 using UnityEngine;
 

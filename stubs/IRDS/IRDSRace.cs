@@ -1,5 +1,5 @@
-// Stand-in for the race system's statistics, level settings and camera and HUD data that the first
-// commit does not hold.
+// Stand-in for the race system's statistics, level settings and camera and HUD data that the
+// project does not hold.
 using System.Linq;
 using UnityEngine;
 
