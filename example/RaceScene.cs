@@ -21,7 +21,7 @@ public static class RaceScene
 	/// <summary>A race camera with its waypoints every 10 m along +z; the overview runs when asked.</summary>
 	public static IRDSCarCamera RaceCamera(bool overview)
 	{
-		IRDSCarCamera.K = overview;
+		IRDSCarCamera.initialView = overview;
 		IRDSStatistics.GN = null;
 		IRDSWPManager track = LevelScene.Add<IRDSWPManager>("Track");
 		for (int i = 0; i < 10; i++) LevelScene.At(LevelScene.Add("Waypoint" + i, track.transform), 0, 0, 10 * i);

@@ -1,24 +1,31 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.Serialization;
 
 public class IRDSCarCamera : MonoBehaviour
 {
-    public static bool K = true;
+    public static bool initialView = true;
 
-    public float E = 1F;
-    public float e = 3F;
-    public float F = 3F;
-    public float f = 4F;
+    [FormerlySerializedAs("E")]
+    public float height = 1F;
+    [FormerlySerializedAs("e")]
+    public float heightDamping = 3F;
+    [FormerlySerializedAs("F")]
+    public float rotationDamping = 3F;
+    [FormerlySerializedAs("f")]
+    public float distance = 4F;
     public LayerMask G = -1;
     Vector3 dampedVelocity = Vector3.zero;
     Vector3 newVelocity = Vector3.zero;
     List<IRDSCarControllInput> cars = new List<IRDSCarControllInput>();
     List<Transform> roadPoints;
-    public Transform c;
+    [FormerlySerializedAs("c")]
+    public Transform target;
     private Transform startTarget;
     public Transform d;
-    public bool g = false;
+    [FormerlySerializedAs("g")]
+    public bool roadCameraActive = false;
     private int targetIndex = 0;
     private int pointIndex = 0;
     private int lastPointIndex = 0;
@@ -27,7 +34,8 @@ public class IRDSCarCamera : MonoBehaviour
     Vector3 overviewStart;
     private Vector3 overviewVelocity;
     private bool targetAssigned = false;
-    public GUIText N;
+    [FormerlySerializedAs("N")]
+    public GUIText initialViewText;
     private IRDSLevelLoadVariables levelVariables;
     private int viewIndex = 0;
     private IRDSCameraPosition[,] cameraViews;
@@ -62,11 +70,11 @@ public class IRDSCarCamera : MonoBehaviour
 
     public static void SetInitialView(bool flag)
     {
-        K = flag;
+        initialView = flag;
     }
     public static bool GetInitialView()
     {
-        return K;
+        return initialView;
     }
 
     private string[] viewNames = new string[] { "Driver", "ExteriorViewFar", "ExteriorViewNear", "FrontBumper", "Hood", "InteriorMiddle", "Roof", "WheelLeft", "WheelRight" };
@@ -74,7 +82,7 @@ public class IRDSCarCamera : MonoBehaviour
     // Get the car the camera is taking information from
     public Transform GetTarget()
     {
-        return c;
+        return target;
     }
 
     public void ActivateRoadCamera()
@@ -82,13 +90,13 @@ public class IRDSCarCamera : MonoBehaviour
         StartCoroutine(AudioTempAtenuation(0.1f));
         // No point is last used yet, so the first frame cuts to the nearest one.
         lastPointIndex = -1;
-        g = true;
+        roadCameraActive = true;
     }
 
     public void DeactivateRoadCamera()
     {
         StartCoroutine(AudioTempAtenuation(0.1f));
-        g = false;
+        roadCameraActive = false;
     }
 
     /// <summary>
@@ -136,7 +144,7 @@ public class IRDSCarCamera : MonoBehaviour
         initializeViews();
         // Once the list has shrunk, targetIndex is found again from the current target so it still
         // points at the same car.
-        if (c == null)
+        if (target == null)
             changeTarget();
         else {
             this.targetIndex = FindTargetIndex ();
@@ -146,42 +154,42 @@ public class IRDSCarCamera : MonoBehaviour
 
     public float GetHeight()
     {
-        return E;
+        return height;
     }
 
     public void SetHeight(float val)
     {
-        E = val;
+        height = val;
     }
 
     public float GetHeightDamping()
     {
-        return e;
+        return heightDamping;
     }
 
     public void SetHeightDamping(float val)
     {
-        e = val;
+        heightDamping = val;
     }
 
     public float GetRotationDamping()
     {
-        return F;
+        return rotationDamping;
     }
 
     public void SetRotationDamping(float val)
     {
-        F = val;
+        rotationDamping = val;
     }
 
     public float GetDistance()
     {
-        return f;
+        return distance;
     }
 
     public void SetDistance(float val)
     {
-        f = val;
+        distance = val;
     }
 
     public void ChangeToPlayerCar()
@@ -213,19 +221,19 @@ public class IRDSCarCamera : MonoBehaviour
                         changeView();
                     }
 
-                    E = cameraViews[targetIndex, viewIndex].A;
-                    e = cameraViews[targetIndex, viewIndex].a;
-                    f = cameraViews[targetIndex, viewIndex].b;
-                    F = cameraViews[targetIndex, viewIndex].B;
-                    e = cameraViews[targetIndex, viewIndex].a;
+                    height = cameraViews[targetIndex, viewIndex].A;
+                    heightDamping = cameraViews[targetIndex, viewIndex].a;
+                    distance = cameraViews[targetIndex, viewIndex].b;
+                    rotationDamping = cameraViews[targetIndex, viewIndex].B;
+                    heightDamping = cameraViews[targetIndex, viewIndex].a;
 
                     IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>();
-                    if (!g)
-                        c = cameraViews[targetIndex, viewIndex].transform;
+                    if (!roadCameraActive)
+                        target = cameraViews[targetIndex, viewIndex].transform;
                     else
-                        c = IRDSStatistics.GN.transform;
+                        target = IRDSStatistics.GN.transform;
 
-                    targetRigidbody = c.root.GetComponent<Rigidbody>();
+                    targetRigidbody = target.root.GetComponent<Rigidbody>();
                     if(onTargetChanged != null)
                         onTargetChanged();
                     break;
@@ -262,19 +270,19 @@ public class IRDSCarCamera : MonoBehaviour
                         changeView();
                     }
 
-                    E = cameraViews[targetIndex, viewIndex].A;
-                    e = cameraViews[targetIndex, viewIndex].a;
-                    f = cameraViews[targetIndex, viewIndex].b;
-                    F = cameraViews[targetIndex, viewIndex].B;
-                    e = cameraViews[targetIndex, viewIndex].a;
+                    height = cameraViews[targetIndex, viewIndex].A;
+                    heightDamping = cameraViews[targetIndex, viewIndex].a;
+                    distance = cameraViews[targetIndex, viewIndex].b;
+                    rotationDamping = cameraViews[targetIndex, viewIndex].B;
+                    heightDamping = cameraViews[targetIndex, viewIndex].a;
 
                     IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>();
-                    if (!g)
-                        c = cameraViews[targetIndex, viewIndex].transform;
+                    if (!roadCameraActive)
+                        target = cameraViews[targetIndex, viewIndex].transform;
                     else
-                        c = IRDSStatistics.GN.transform;
+                        target = IRDSStatistics.GN.transform;
 
-                    targetRigidbody = c.root.GetComponent<Rigidbody>();
+                    targetRigidbody = target.root.GetComponent<Rigidbody>();
                     if(onTargetChanged != null)
                         onTargetChanged();
                     break;
@@ -335,20 +343,20 @@ public class IRDSCarCamera : MonoBehaviour
                 changeView();
             }
 
-            E = cameraViews[targetIndex, viewIndex].A;
-            e = cameraViews[targetIndex, viewIndex].a;
-            f = cameraViews[targetIndex, viewIndex].b;
-            F = cameraViews[targetIndex, viewIndex].B;
-            e = cameraViews[targetIndex, viewIndex].a;
+            height = cameraViews[targetIndex, viewIndex].A;
+            heightDamping = cameraViews[targetIndex, viewIndex].a;
+            distance = cameraViews[targetIndex, viewIndex].b;
+            rotationDamping = cameraViews[targetIndex, viewIndex].B;
+            heightDamping = cameraViews[targetIndex, viewIndex].a;
 
             IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>(); ;
 
-            if (!g)
-                c = cameraViews[targetIndex, viewIndex].transform;
+            if (!roadCameraActive)
+                target = cameraViews[targetIndex, viewIndex].transform;
             else
-                c = IRDSStatistics.GN.transform;
+                target = IRDSStatistics.GN.transform;
 
-            targetRigidbody = c.root.GetComponent<Rigidbody>();
+            targetRigidbody = target.root.GetComponent<Rigidbody>();
             if(onTargetChanged != null)
                 onTargetChanged();
         }
@@ -380,7 +388,7 @@ public class IRDSCarCamera : MonoBehaviour
         {
             // Distance is measured in the target's local space. Without scale, this is the same as
             // world distance.
-            dist = c.InverseTransformPoint(roadPoints[i].position).magnitude;
+            dist = target.InverseTransformPoint(roadPoints[i].position).magnitude;
 
             if (dist < closestDist)
             {
@@ -402,12 +410,12 @@ public class IRDSCarCamera : MonoBehaviour
     {
         this.pointIndex = 0;
         cars.Clear();
-        this.g = false;
+        this.roadCameraActive = false;
         this.wasOnRoadMode = false;
         this.targetAssigned = false;
         this.targetIndex = 0;
         this.lastPointIndex = 0;
-        this.c = null;
+        this.target = null;
         // Start is called again after clearing the state, so the camera can be rebuilt for a new
         // race without being re-created.
         Start();
@@ -421,7 +429,7 @@ public class IRDSCarCamera : MonoBehaviour
             levelVariables = FindObjectOfType(typeof(IRDSLevelLoadVariables)) as IRDSLevelLoadVariables;
         }
 
-        startTarget = c;
+        startTarget = target;
 
         if (levelVariables)
         {
@@ -480,7 +488,7 @@ public class IRDSCarCamera : MonoBehaviour
         getRoadPoints();
 
         // Race overview before the start
-        if (K)
+        if (initialView)
         {
             // Create the dummy target for the race overview
             if (dummyTarget == null)
@@ -495,24 +503,24 @@ public class IRDSCarCamera : MonoBehaviour
             if ((IRDSWPManager.Gs) != null)
             {
                 dummyTarget.transform.position = (IRDSWPManager.Gs)[0].position;
-                c = dummyTarget.transform;
+                target = dummyTarget.transform;
                 overviewStart = Vector3.zero;
                 // The dummy starts at the first waypoint. pointIndex is the starting waypoint for
                 // the flythrough.
-                overviewVelocity = Vector3.Slerp(overviewStart, c.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), Time.deltaTime) * 50f;
-                targetRigidbody = c.root.GetComponent<Rigidbody>();
+                overviewVelocity = Vector3.Slerp(overviewStart, target.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), Time.deltaTime) * 50f;
+                targetRigidbody = target.root.GetComponent<Rigidbody>();
             }
         }
 
-        if (N != null)
+        if (initialViewText != null)
         {
             // Hide the gui object of the initial view
-            N.enabled = false;
+            initialViewText.enabled = false;
         }
 
         // When the overview is skipped, the free-camera delay starts counting now. Otherwise it
         // starts when the overview ends.
-        if (!K)
+        if (!initialView)
             lastDelayTime = Time.time;
         else
             StartCoroutine(initialRaceView());
@@ -521,31 +529,31 @@ public class IRDSCarCamera : MonoBehaviour
     // Simulate the car moving "around the track" before the race starts
     private IEnumerator initialRaceView()
     {
-        while (K)
+        while (initialView)
         {
             // Any key ends the overview and records the time the race view began.
             if (Input.anyKey)
             {
-                K = false;
+                initialView = false;
                 lastDelayTime = Time.time;
 				IRDSStatistics.fT = Time.time;
             }
             if (IRDSWPManager.Gs != null)
             {
-                waypointOffset = (IRDSWPManager.Gs)[this.pointIndex].InverseTransformPoint(this.c.position);
+                waypointOffset = (IRDSWPManager.Gs)[this.pointIndex].InverseTransformPoint(this.target.position);
                 // Each step the dummy target is pushed toward the current waypoint. The Slerp
                 // factor grows as the offset shrinks: at 10 units it is 100 / 10 = 10 times
                 // deltaTime, and at 5 units 20 times. The result is scaled by initialViewSpeed.
-                this.overviewVelocity = Vector3.Slerp(this.overviewStart, this.c.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), (100 / waypointOffset.magnitude) * Time.deltaTime)* this.initialViewSpeed;
+                this.overviewVelocity = Vector3.Slerp(this.overviewStart, this.target.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), (100 / waypointOffset.magnitude) * Time.deltaTime)* this.initialViewSpeed;
                 // Velocity is set in the dummy's local space and turned to world space. The
                 // extra initialViewSpeed / 5 upward term keeps the flythrough climbing a
                 // little, for example 10 units per second at the default speed of 50.
-                this.targetRigidbody.velocity = this.c.TransformDirection(new Vector3(this.overviewVelocity.x, (this.overviewVelocity.y + this.initialViewSpeed / 5f), this.overviewVelocity.z));
+                this.targetRigidbody.velocity = this.target.TransformDirection(new Vector3(this.overviewVelocity.x, (this.overviewVelocity.y + this.initialViewSpeed / 5f), this.overviewVelocity.z));
 
                 if(useTargetUpVector)
-                    this.c.LookAt((IRDSWPManager.Gs)[this.pointIndex].position, (IRDSWPManager.Gs)[this.pointIndex].up);
+                    this.target.LookAt((IRDSWPManager.Gs)[this.pointIndex].position, (IRDSWPManager.Gs)[this.pointIndex].up);
                 else
-                    this.c.LookAt((IRDSWPManager.Gs)[this.pointIndex].position);
+                    this.target.LookAt((IRDSWPManager.Gs)[this.pointIndex].position);
                 if (waypointOffset.magnitude <= 15)
                 {
                     // Only after reaching the current waypoint does the overview move on to the
@@ -559,7 +567,7 @@ public class IRDSCarCamera : MonoBehaviour
             }
             else {
                 // Without waypoints there is nothing to fly along, so the overview ends at once.
-                K = false;
+                initialView = false;
             }
 
             // The loop steps in time with physics because it writes to the Rigidbody velocity
@@ -575,8 +583,8 @@ public class IRDSCarCamera : MonoBehaviour
         {
             // View changes are ignored in road mode, and the current target is returned, unless
             // the target has no view in this slot.
-            if (g && cameraViews[targetIndex, viewIndex])
-                return c;
+            if (roadCameraActive && cameraViews[targetIndex, viewIndex])
+                return target;
             if (viewIndex < (cameraViews.GetLength(1) - 1))
             {
                 viewIndex++;
@@ -602,23 +610,23 @@ public class IRDSCarCamera : MonoBehaviour
             // Exterior views follow the car root rather than the view point. The follow distance
             // and height are then measured from the car.
             if (cameraViews[targetIndex, viewIndex].name == "ExteriorViewFar" || cameraViews[targetIndex, viewIndex].name == "ExteriorViewNear")
-                c = cars[targetIndex].transform;
+                target = cars[targetIndex].transform;
             else
-                c = cameraViews[targetIndex, viewIndex].transform;
+                target = cameraViews[targetIndex, viewIndex].transform;
 
-            targetRigidbody = c.root.GetComponent<Rigidbody>();
+            targetRigidbody = target.root.GetComponent<Rigidbody>();
 
-            E = cameraViews[targetIndex, viewIndex].A;
-            e = cameraViews[targetIndex, viewIndex].a;
-            f = cameraViews[targetIndex, viewIndex].b;
-            F = cameraViews[targetIndex, viewIndex].B;
-            e = cameraViews[targetIndex, viewIndex].a;
+            height = cameraViews[targetIndex, viewIndex].A;
+            heightDamping = cameraViews[targetIndex, viewIndex].a;
+            distance = cameraViews[targetIndex, viewIndex].b;
+            rotationDamping = cameraViews[targetIndex, viewIndex].B;
+            heightDamping = cameraViews[targetIndex, viewIndex].a;
             distanceSides = cameraViews[targetIndex, viewIndex].distanceSides;
             sidesDamping = cameraViews[targetIndex, viewIndex].sidesDamping;
             myCamera.fieldOfView = cameraViews[targetIndex, viewIndex].fieldOfView;
         }
 
-        return c;
+        return target;
     }
 
     public Transform changeView(string preferred)
@@ -627,8 +635,8 @@ public class IRDSCarCamera : MonoBehaviour
 
         if (cars.Count > 0)
         {
-            if (g)
-                return c;
+            if (roadCameraActive)
+                return target;
 			viewIndex = 0;
             int index = 0;
             // This finds the index of the preferred view by name in the same child order that
@@ -642,29 +650,29 @@ public class IRDSCarCamera : MonoBehaviour
                 }
                 index++;
             }
-            E = cameraViews[targetIndex, viewIndex].A;
-            e = cameraViews[targetIndex, viewIndex].a;
-            f = cameraViews[targetIndex, viewIndex].b;
-            F = cameraViews[targetIndex, viewIndex].B;
-            e = cameraViews[targetIndex, viewIndex].a;
+            height = cameraViews[targetIndex, viewIndex].A;
+            heightDamping = cameraViews[targetIndex, viewIndex].a;
+            distance = cameraViews[targetIndex, viewIndex].b;
+            rotationDamping = cameraViews[targetIndex, viewIndex].B;
+            heightDamping = cameraViews[targetIndex, viewIndex].a;
             distanceSides = cameraViews[targetIndex, viewIndex].distanceSides;
             sidesDamping = cameraViews[targetIndex, viewIndex].sidesDamping;
 
             if (cameraViews[targetIndex, viewIndex].name == "ExteriorViewFar" || cameraViews[targetIndex, viewIndex].name == "ExteriorViewNear")
             {
-                c = cars[targetIndex].transform;
-                targetRigidbody = c.root.GetComponent<Rigidbody>();
-                return c;
+                target = cars[targetIndex].transform;
+                targetRigidbody = target.root.GetComponent<Rigidbody>();
+                return target;
             }
             else
-                c = cameraViews[targetIndex, viewIndex].transform;
+                target = cameraViews[targetIndex, viewIndex].transform;
         }
         else
-            return c;
+            return target;
 
-        targetRigidbody = c.root.GetComponent<Rigidbody>();
+        targetRigidbody = target.root.GetComponent<Rigidbody>();
 
-        return c;
+        return target;
     }
 
     /// <summary>
@@ -716,7 +724,7 @@ public class IRDSCarCamera : MonoBehaviour
     int FindTargetIndex()
     {
         for (int i = 0; i < cars.Count; i++) {
-            if (cars[i].gameObject == this.c.root.gameObject)
+            if (cars[i].gameObject == this.target.root.gameObject)
                 return i;
         }
         return 0;
@@ -738,7 +746,7 @@ public class IRDSCarCamera : MonoBehaviour
 
         // This runs once after the overview ends and hands the camera from the dummy target to the
         // start car. targetAssigned stops it from running again until Initialize resets it.
-        if (!K && !targetAssigned && !freeCamera)
+        if (!initialView && !targetAssigned && !freeCamera)
         {
 
             if (cars.Count > 0)
@@ -748,9 +756,9 @@ public class IRDSCarCamera : MonoBehaviour
                 {
                     startTarget = cars[0].transform;
                 }
-                c = startTarget;
-                targetRigidbody = c.root.GetComponent<Rigidbody>();
-                IRDSStatistics.GN = c.GetComponent<IRDSCarControllerAI>();
+                target = startTarget;
+                targetRigidbody = target.root.GetComponent<Rigidbody>();
+                IRDSStatistics.GN = target.GetComponent<IRDSCarControllerAI>();
                 targetAssigned = true;
                 if (levelVariables)
                 {
@@ -759,7 +767,7 @@ public class IRDSCarCamera : MonoBehaviour
             }
             else
             {
-                c = null;
+                target = null;
             }
         }
 
@@ -807,22 +815,22 @@ public class IRDSCarCamera : MonoBehaviour
     private Rigidbody targetRigidbody;
     void LateUpdateCall()
     {
-        if (!freeCamera || K)
+        if (!freeCamera || initialView)
         {
-            if (c != null)
+            if (target != null)
             {
                 if(this.targetRigidbody == null)
                     return;
                 // Horizontal velocity is smoothed before the timeScale check, so the damped state
                 // stays current even while the game is paused.
-                newVelocity = Vector3.Lerp(dampedVelocity, targetRigidbody.velocity, F * Time.deltaTime * currentDampingSpeedMultiplier);
+                newVelocity = Vector3.Lerp(dampedVelocity, targetRigidbody.velocity, rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
                 newVelocity.y = 0.0f;
                 this.dampedVelocity = newVelocity;
 
                 if (Time.timeScale == 0)
                     return;
 
-                if (g)
+                if (roadCameraActive)
                 {
                     // Past on road links
                     if (wasOnRoadMode)
@@ -830,10 +838,10 @@ public class IRDSCarCamera : MonoBehaviour
                         // On the first frame in road mode, a target that is a mounted view point
                         // is swapped for the car itself. The roadside camera then aims at the car
                         // body.
-                        if (c == cameraViews[targetIndex, viewIndex].transform)
+                        if (target == cameraViews[targetIndex, viewIndex].transform)
                         {
-                            c = IRDSStatistics.GN.transform;
-                            this.targetRigidbody = c.root.GetComponent<Rigidbody>();
+                            target = IRDSStatistics.GN.transform;
+                            this.targetRigidbody = target.root.GetComponent<Rigidbody>();
                         }
 
                         wasOnRoadMode = false;
@@ -842,27 +850,27 @@ public class IRDSCarCamera : MonoBehaviour
                     // The field of view narrows as the target moves away. The factor is 1 at zero
                     // distance and 0 at zoomingDistance or beyond. With the defaults, 50 units
                     // gives 0.5 and therefore a field of view of 15.
-                    float val = 1 - Mathf.Clamp01(c.transform.InverseTransformPoint(myCamera.transform.position).magnitude / zoomingDistance);
+                    float val = 1 - Mathf.Clamp01(target.transform.InverseTransformPoint(myCamera.transform.position).magnitude / zoomingDistance);
                     myCamera.fieldOfView = Mathf.Lerp(zoomFactorMin, zoomFactorMax, val);
 
                     NavigateToRoadpoints();
 
                     if (useTargetUpVector)
-                        transform.LookAt(c, c.up);
+                        transform.LookAt(target, target.up);
                     else
-                        transform.LookAt(c);
+                        transform.LookAt(target);
                 }
                 else
                 {
                     // This is the reverse of the road-mode swap: on leaving road mode the target
                     // goes back to the selected view point. wasOnRoadMode is set true here, so
                     // this runs once per change between modes.
-                    if (!wasOnRoadMode && !K && cameraViews.Length > 0)
+                    if (!wasOnRoadMode && !initialView && cameraViews.Length > 0)
                     {
-                        if (c != cameraViews[targetIndex, viewIndex].transform)
+                        if (target != cameraViews[targetIndex, viewIndex].transform)
                         {
-                            c = cameraViews[targetIndex, viewIndex].transform;
-                            this.targetRigidbody = c.root.GetComponent<Rigidbody>();
+                            target = cameraViews[targetIndex, viewIndex].transform;
+                            this.targetRigidbody = target.root.GetComponent<Rigidbody>();
                         }
 
                         wasOnRoadMode = true;
@@ -874,10 +882,10 @@ public class IRDSCarCamera : MonoBehaviour
 
                     // A view with zero distance and no side offset is a fixed mount. The camera
                     // copies that view point's pose in the else branch.
-                    if (f != 0 || isSides)
+                    if (distance != 0 || isSides)
 						{
                         // View variation (Cinematic const and FOV changes)
-                        if (!overrideFieldOfView && !K && cameraViews.Length > 0)
+                        if (!overrideFieldOfView && !initialView && cameraViews.Length > 0)
                         {
                             // Speed is normalized against 70 and clamped to 0..1, then mapped
                             // between the view's minimum and maximum field of view. Moving 5% of
@@ -886,7 +894,7 @@ public class IRDSCarCamera : MonoBehaviour
                             myCamera.fieldOfView += (Mathf.Lerp(cameraViews[targetIndex, viewIndex].minFieldOfView, cameraViews[targetIndex, viewIndex].maxFieldOfView, mgt) - myCamera.fieldOfView) * .05f;
                         }
 
-                        float wantedAngle = c.eulerAngles.y;
+                        float wantedAngle = target.eulerAngles.y;
 
                         // Rotate along road links
                         bool rotateWaypoints = false;
@@ -898,10 +906,10 @@ public class IRDSCarCamera : MonoBehaviour
                             rotateWaypoints = true;
                             if (IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().onPits)
                             {
-                                wantedAngle = Mathf.LerpAngle(lastRotation, (IRDSWPManager.GU)[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.F * Time.deltaTime * currentDampingSpeedMultiplier);
+                                wantedAngle = Mathf.LerpAngle(lastRotation, (IRDSWPManager.GU)[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
                             }
                             else
-                                wantedAngle = Mathf.LerpAngle(lastRotation, IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().waypoints[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.F * Time.deltaTime * currentDampingSpeedMultiplier);
+                                wantedAngle = Mathf.LerpAngle(lastRotation, IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().waypoints[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
 
                             lastRotation = wantedAngle;
                         }
@@ -909,7 +917,7 @@ public class IRDSCarCamera : MonoBehaviour
                         float currentAngle = transform.eulerAngles.y;
 
                         if (!overrideRotation && !isSides)
-                            currentAngle = Mathf.LerpAngle(currentAngle, wantedAngle, this.F * Time.deltaTime * currentDampingSpeedMultiplier);
+                            currentAngle = Mathf.LerpAngle(currentAngle, wantedAngle, this.rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
 
                         Quaternion currentRotation = Quaternion.Euler(0, externalRotation.y + currentAngle, 0);
 
@@ -917,14 +925,14 @@ public class IRDSCarCamera : MonoBehaviour
                         if (!overridePosition && !isSides)
                         {
                             // The height is damped separately from the horizontal position. The
-                            // camera is placed f units behind along the damped heading, then only
+                            // camera is placed distance units behind along the damped heading, then only
                             // Y is replaced by the smoothed height.
-                            float num5 = c.position.y + E;
+                            float num5 = target.position.y + height;
                             float num6 = transform.position.y;
-                            num6 = Mathf.Lerp(num6, num5, e * Time.deltaTime * currentDampingSpeedMultiplier);
+                            num6 = Mathf.Lerp(num6, num5, heightDamping * Time.deltaTime * currentDampingSpeedMultiplier);
 
-                            transform.position = c.position;
-                            transform.position -= currentRotation * Vector3.forward * f;
+                            transform.position = target.position;
+                            transform.position -= currentRotation * Vector3.forward * distance;
 
                             Vector3 currentPosition = transform.position;
                             currentPosition.y = num6;
@@ -934,12 +942,12 @@ public class IRDSCarCamera : MonoBehaviour
                         // Sides mode
                         if (isSides)
                         {
-                            float wantedHeight = c.position.y + distanceSides.y;
+                            float wantedHeight = target.position.y + distanceSides.y;
                             float currentHeight = transform.position.y; // From now on
                             currentHeight = Mathf.Lerp(currentHeight, wantedHeight, this.sidesDamping * Time.deltaTime * currentDampingSpeedMultiplier);
 
                             // Fix the target rotation causing weird transitions on sides cameras
-                            Vector3 targetOriginalRot = c.eulerAngles;
+                            Vector3 targetOriginalRot = target.eulerAngles;
                             // The target's rotation is set to the waypoint's for a moment, so the
                             // local side offset is measured along the road. It is put back below
                             // so the car is not left rotated.
@@ -947,14 +955,14 @@ public class IRDSCarCamera : MonoBehaviour
                             {
                                 if (IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().onPits)
                                 {
-                                    c.eulerAngles = IRDSWPManager.GU[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles;
+                                    target.eulerAngles = IRDSWPManager.GU[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles;
                                 }
                                 else
-                                    c.eulerAngles = IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().waypoints[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles;
+                                    target.eulerAngles = IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().waypoints[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles;
                             }
 
                             // Get the current position of the camera in local space so we can lerp the values
-                            Vector3 currentPositionLocalSpace = c.InverseTransformPoint(transform.position);
+                            Vector3 currentPositionLocalSpace = target.InverseTransformPoint(transform.position);
                             // The side offset is applied in the target's local space and eased
                             // toward distanceSides by sidesDamping. Height is smoothed on its own
                             // in world Y.
@@ -965,7 +973,7 @@ public class IRDSCarCamera : MonoBehaviour
                             nextPositionLocalSpace = Vector3.Lerp(nextPositionLocalSpace, wantedPositionLocalSpace, this.sidesDamping * Time.deltaTime * currentDampingSpeedMultiplier);
 
                             // Transform the new position to world space
-                            transform.position = c.TransformPoint(nextPositionLocalSpace);
+                            transform.position = target.TransformPoint(nextPositionLocalSpace);
 
                             // Assign the now position height
                             Vector3 currentPosition = transform.position;
@@ -975,7 +983,7 @@ public class IRDSCarCamera : MonoBehaviour
                             // Restore the original values so we dont affect the target rotation
                             if (rotateWaypoints)
                             {
-                                c.eulerAngles = targetOriginalRot;
+                                target.eulerAngles = targetOriginalRot;
                             }
                         }
 
@@ -983,22 +991,22 @@ public class IRDSCarCamera : MonoBehaviour
                         if (!overrideLookAt)
                         {
                             if (useTargetUpVector)
-                                transform.LookAt(c, c.up);
+                                transform.LookAt(target, target.up);
                             else
-                                transform.LookAt(c);
+                                transform.LookAt(target);
                         }
                         transform.localEulerAngles += new Vector3(externalRotation.x, 0, externalRotation.z);
 
                         // Collision correction
                         if (!overrideCollisionCorrection)
                         {
-                            // Subtracting (0, -E, 0) raises the ray start by E above the target.
-                            Vector3 rayCenter = c.transform.position - new Vector3(0, -E, 0);
+                            // Subtracting (0, -height, 0) raises the ray start by height above the target.
+                            Vector3 rayCenter = target.transform.position - new Vector3(0, -height, 0);
                             RaycastHit hit;
 
                             // Hits on the target's own hierarchy are ignored. Otherwise the car
                             // body would keep pulling the camera in.
-                            if (Physics.Linecast(rayCenter, transform.position, out hit) && hit.transform != null && hit.transform.root != c.root)
+                            if (Physics.Linecast(rayCenter, transform.position, out hit) && hit.transform != null && hit.transform.root != target.root)
                             {
                                 count += Time.deltaTime;
 
@@ -1008,7 +1016,7 @@ public class IRDSCarCamera : MonoBehaviour
                                 if (count > 0.01f)
                                 {
                                     float HitDistance = Vector3.Distance(rayCenter, hit.point) - 0.28f;
-                                    transform.position = c.position - (currentRotation * Vector3.forward * HitDistance + new Vector3(0, -E, 0));
+                                    transform.position = target.position - (currentRotation * Vector3.forward * HitDistance + new Vector3(0, -height, 0));
                                 }
                             }
                             else count = 0;
@@ -1030,7 +1038,7 @@ public class IRDSCarCamera : MonoBehaviour
 
         // If the assigned target has been destroyed, the camera moves on to the next car in the
         // list.
-        if (targetAssigned && c == null) // Previous target has been destroyed
+        if (targetAssigned && target == null) // Previous target has been destroyed
         {
             changeTarget();
         }

@@ -149,3 +149,13 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction { }
 }
+
+namespace UnityEngine.Serialization
+{
+	/// <summary>Names a field's old name, so the values that scenes stored under it still load.</summary>
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public class FormerlySerializedAsAttribute : Attribute
+	{
+		public FormerlySerializedAsAttribute(string oldName) { }
+	}
+}
