@@ -47,7 +47,7 @@ public class IRDSCarCamera : MonoBehaviour
     public bool freeCamera = false;
     public bool forceFreeCamera = false;
     public bool isColliding = false;
-    private float count = 0;
+    private float hitTime = 0;
 	private bool wasOnRoadMode = false;
 
     // Overrides
@@ -225,7 +225,6 @@ public class IRDSCarCamera : MonoBehaviour
                     heightDamping = cameraViews[targetIndex, viewIndex].a;
                     distance = cameraViews[targetIndex, viewIndex].b;
                     rotationDamping = cameraViews[targetIndex, viewIndex].B;
-                    heightDamping = cameraViews[targetIndex, viewIndex].a;
 
                     IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>();
                     if (!roadCameraActive)
@@ -274,7 +273,6 @@ public class IRDSCarCamera : MonoBehaviour
                     heightDamping = cameraViews[targetIndex, viewIndex].a;
                     distance = cameraViews[targetIndex, viewIndex].b;
                     rotationDamping = cameraViews[targetIndex, viewIndex].B;
-                    heightDamping = cameraViews[targetIndex, viewIndex].a;
 
                     IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>();
                     if (!roadCameraActive)
@@ -312,16 +310,16 @@ public class IRDSCarCamera : MonoBehaviour
         StartCoroutine (AudioTempAtenuation(0.1f));
         if (cars.Count > 0)
         {
-            IRDSStatistics tempPos = FindObjectOfType(typeof(IRDSStatistics)) as IRDSStatistics;
+            IRDSStatistics statistics = FindObjectOfType(typeof(IRDSStatistics)) as IRDSStatistics;
 
             // The current position minus 2 gives the previous driver's index, assuming
             // GetCurrentCarPosition returns the position counting from 1. It wraps to the last
             // driver when below zero.
-            int aux = tempPos.GetCurrentCarPosition() - 2;
-            if (aux < 0)
-                aux = tempPos.GetAllDrivers().Length - 1;
+            int previous = statistics.GetCurrentCarPosition() - 2;
+            if (previous < 0)
+                previous = statistics.GetAllDrivers().Length - 1;
 
-            changeTarget(tempPos.GetAllDrivers()[aux].GetCarInputs().GetInstanceID());
+            changeTarget(statistics.GetAllDrivers()[previous].GetCarInputs().GetInstanceID());
         }
     }
 
@@ -347,9 +345,8 @@ public class IRDSCarCamera : MonoBehaviour
             heightDamping = cameraViews[targetIndex, viewIndex].a;
             distance = cameraViews[targetIndex, viewIndex].b;
             rotationDamping = cameraViews[targetIndex, viewIndex].B;
-            heightDamping = cameraViews[targetIndex, viewIndex].a;
 
-            IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>(); ;
+            IRDSStatistics.GN = cars[targetIndex].GetComponent<IRDSCarControllerAI>();
 
             if (!roadCameraActive)
                 target = cameraViews[targetIndex, viewIndex].transform;
@@ -500,14 +497,14 @@ public class IRDSCarCamera : MonoBehaviour
             dummyTarget.GetComponent<Rigidbody>().useGravity = false;
             dummyTarget.name = "DummyCamTarget";
 
-            if ((IRDSWPManager.Gs) != null)
+            if (IRDSWPManager.Gs != null)
             {
-                dummyTarget.transform.position = (IRDSWPManager.Gs)[0].position;
+                dummyTarget.transform.position = IRDSWPManager.Gs[0].position;
                 target = dummyTarget.transform;
                 overviewStart = Vector3.zero;
                 // The dummy starts at the first waypoint. pointIndex is the starting waypoint for
                 // the flythrough.
-                overviewVelocity = Vector3.Slerp(overviewStart, target.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), Time.deltaTime) * 50f;
+                overviewVelocity = Vector3.Slerp(overviewStart, target.InverseTransformPoint(IRDSWPManager.Gs[this.pointIndex].position), Time.deltaTime) * 50f;
                 targetRigidbody = target.root.GetComponent<Rigidbody>();
             }
         }
@@ -540,26 +537,26 @@ public class IRDSCarCamera : MonoBehaviour
             }
             if (IRDSWPManager.Gs != null)
             {
-                waypointOffset = (IRDSWPManager.Gs)[this.pointIndex].InverseTransformPoint(this.target.position);
+                waypointOffset = IRDSWPManager.Gs[this.pointIndex].InverseTransformPoint(this.target.position);
                 // Each step the dummy target is pushed toward the current waypoint. The Slerp
                 // factor grows as the offset shrinks: at 10 units it is 100 / 10 = 10 times
                 // deltaTime, and at 5 units 20 times. The result is scaled by initialViewSpeed.
-                this.overviewVelocity = Vector3.Slerp(this.overviewStart, this.target.InverseTransformPoint((IRDSWPManager.Gs)[this.pointIndex].position), (100 / waypointOffset.magnitude) * Time.deltaTime)* this.initialViewSpeed;
+                this.overviewVelocity = Vector3.Slerp(this.overviewStart, this.target.InverseTransformPoint(IRDSWPManager.Gs[this.pointIndex].position), (100 / waypointOffset.magnitude) * Time.deltaTime)* this.initialViewSpeed;
                 // Velocity is set in the dummy's local space and turned to world space. The
                 // extra initialViewSpeed / 5 upward term keeps the flythrough climbing a
                 // little, for example 10 units per second at the default speed of 50.
                 this.targetRigidbody.velocity = this.target.TransformDirection(new Vector3(this.overviewVelocity.x, (this.overviewVelocity.y + this.initialViewSpeed / 5f), this.overviewVelocity.z));
 
                 if(useTargetUpVector)
-                    this.target.LookAt((IRDSWPManager.Gs)[this.pointIndex].position, (IRDSWPManager.Gs)[this.pointIndex].up);
+                    this.target.LookAt(IRDSWPManager.Gs[this.pointIndex].position, IRDSWPManager.Gs[this.pointIndex].up);
                 else
-                    this.target.LookAt((IRDSWPManager.Gs)[this.pointIndex].position);
+                    this.target.LookAt(IRDSWPManager.Gs[this.pointIndex].position);
                 if (waypointOffset.magnitude <= 15)
                 {
                     // Only after reaching the current waypoint does the overview move on to the
                     // next one, wrapping back to index 0 at the end of the list.
                     this.pointIndex++;
-                    if (this.pointIndex >= (IRDSWPManager.Gs).Count)
+                    if (this.pointIndex >= IRDSWPManager.Gs.Count)
                     {
                         this.pointIndex = 0;
                     }
@@ -620,7 +617,6 @@ public class IRDSCarCamera : MonoBehaviour
             heightDamping = cameraViews[targetIndex, viewIndex].a;
             distance = cameraViews[targetIndex, viewIndex].b;
             rotationDamping = cameraViews[targetIndex, viewIndex].B;
-            heightDamping = cameraViews[targetIndex, viewIndex].a;
             distanceSides = cameraViews[targetIndex, viewIndex].distanceSides;
             sidesDamping = cameraViews[targetIndex, viewIndex].sidesDamping;
             myCamera.fieldOfView = cameraViews[targetIndex, viewIndex].fieldOfView;
@@ -641,8 +637,8 @@ public class IRDSCarCamera : MonoBehaviour
             int index = 0;
             // This finds the index of the preferred view by name in the same child order that
             // initializeViews uses. If no name matches, the first view is used.
-            IRDSCameraPosition[] cCP = cars[this.targetIndex].transform.GetComponentsInChildren<IRDSCameraPosition>();
-            foreach (IRDSCameraPosition cp in cCP)
+            IRDSCameraPosition[] carViews = cars[this.targetIndex].transform.GetComponentsInChildren<IRDSCameraPosition>();
+            foreach (IRDSCameraPosition cp in carViews)
             {
                 if (cp.transform.name == preferred)
                 {
@@ -654,7 +650,6 @@ public class IRDSCarCamera : MonoBehaviour
             heightDamping = cameraViews[targetIndex, viewIndex].a;
             distance = cameraViews[targetIndex, viewIndex].b;
             rotationDamping = cameraViews[targetIndex, viewIndex].B;
-            heightDamping = cameraViews[targetIndex, viewIndex].a;
             distanceSides = cameraViews[targetIndex, viewIndex].distanceSides;
             sidesDamping = cameraViews[targetIndex, viewIndex].sidesDamping;
 
@@ -850,8 +845,8 @@ public class IRDSCarCamera : MonoBehaviour
                     // The field of view narrows as the target moves away. The factor is 1 at zero
                     // distance and 0 at zoomingDistance or beyond. With the defaults, 50 units
                     // gives 0.5 and therefore a field of view of 15.
-                    float val = 1 - Mathf.Clamp01(target.transform.InverseTransformPoint(myCamera.transform.position).magnitude / zoomingDistance);
-                    myCamera.fieldOfView = Mathf.Lerp(zoomFactorMin, zoomFactorMax, val);
+                    float zoom = 1 - Mathf.Clamp01(target.transform.InverseTransformPoint(myCamera.transform.position).magnitude / zoomingDistance);
+                    myCamera.fieldOfView = Mathf.Lerp(zoomFactorMin, zoomFactorMax, zoom);
 
                     NavigateToRoadpoints();
 
@@ -890,8 +885,8 @@ public class IRDSCarCamera : MonoBehaviour
                             // Speed is normalized against 70 and clamped to 0..1, then mapped
                             // between the view's minimum and maximum field of view. Moving 5% of
                             // the gap each frame makes the change gradual.
-                            float mgt = Mathf.Clamp01(this.targetRigidbody.velocity.magnitude * cameraViews[targetIndex, viewIndex].fieldOfViewChangeSpeedMultiplier / 70f);
-                            myCamera.fieldOfView += (Mathf.Lerp(cameraViews[targetIndex, viewIndex].minFieldOfView, cameraViews[targetIndex, viewIndex].maxFieldOfView, mgt) - myCamera.fieldOfView) * .05f;
+                            float speedFactor = Mathf.Clamp01(this.targetRigidbody.velocity.magnitude * cameraViews[targetIndex, viewIndex].fieldOfViewChangeSpeedMultiplier / 70f);
+                            myCamera.fieldOfView += (Mathf.Lerp(cameraViews[targetIndex, viewIndex].minFieldOfView, cameraViews[targetIndex, viewIndex].maxFieldOfView, speedFactor) - myCamera.fieldOfView) * .05f;
                         }
 
                         float wantedAngle = target.eulerAngles.y;
@@ -906,7 +901,7 @@ public class IRDSCarCamera : MonoBehaviour
                             rotateWaypoints = true;
                             if (IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().onPits)
                             {
-                                wantedAngle = Mathf.LerpAngle(lastRotation, (IRDSWPManager.GU)[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
+                                wantedAngle = Mathf.LerpAngle(lastRotation, IRDSWPManager.GU[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
                             }
                             else
                                 wantedAngle = Mathf.LerpAngle(lastRotation, IRDSStatistics.GetCurrentCar().GetNavigateTWaypoints().waypoints[IRDSStatistics.GetCurrentCar().GetCurrentWaypointS()].eulerAngles.y, this.rotationDamping * Time.deltaTime * currentDampingSpeedMultiplier);
@@ -925,17 +920,17 @@ public class IRDSCarCamera : MonoBehaviour
                         if (!overridePosition && !isSides)
                         {
                             // The height is damped separately from the horizontal position. The
-                            // camera is placed distance units behind along the damped heading, then only
-                            // Y is replaced by the smoothed height.
-                            float num5 = target.position.y + height;
-                            float num6 = transform.position.y;
-                            num6 = Mathf.Lerp(num6, num5, heightDamping * Time.deltaTime * currentDampingSpeedMultiplier);
+                            // camera is placed distance units behind along the damped heading,
+                            // then only Y is replaced by the smoothed height.
+                            float wantedHeight = target.position.y + height;
+                            float currentHeight = transform.position.y;
+                            currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime * currentDampingSpeedMultiplier);
 
                             transform.position = target.position;
                             transform.position -= currentRotation * Vector3.forward * distance;
 
                             Vector3 currentPosition = transform.position;
-                            currentPosition.y = num6;
+                            currentPosition.y = currentHeight;
                             transform.position = currentPosition;
                         }
 
@@ -1008,18 +1003,18 @@ public class IRDSCarCamera : MonoBehaviour
                             // body would keep pulling the camera in.
                             if (Physics.Linecast(rayCenter, transform.position, out hit) && hit.transform != null && hit.transform.root != target.root)
                             {
-                                count += Time.deltaTime;
+                                hitTime += Time.deltaTime;
 
-                                // count builds up only across frames that hit something in a row,
+                                // hitTime builds up only across frames that hit something in a row,
                                 // and resets on a clear line. The camera is then pulled in to 0.28
                                 // units short of the hit point along the current heading.
-                                if (count > 0.01f)
+                                if (hitTime > 0.01f)
                                 {
                                     float HitDistance = Vector3.Distance(rayCenter, hit.point) - 0.28f;
                                     transform.position = target.position - (currentRotation * Vector3.forward * HitDistance + new Vector3(0, -height, 0));
                                 }
                             }
-                            else count = 0;
+                            else hitTime = 0;
                         }
                     }
                     else
