@@ -20,19 +20,19 @@ public class ChaseCarFinder : MonoBehaviour
 
 	public void ChaseCarSelector(LevelHandler.VehicleType veh)
 	{
-		GameObject getContainer = GameObject.Find("TrafficCarsContainer");
+		GameObject container = GameObject.Find("TrafficCarsContainer");
 
 		if(veh == LevelHandler.VehicleType.CarGreyMercedes)
 		{		
 			// Takes the first controller in the container whatever its type, without reserving it
 			// or marking it on the map.
-			car = getContainer.transform.GetComponentInChildren<ChaseCarController>();
+			car = container.transform.GetComponentInChildren<ChaseCarController>();
 			car.enableArrow(true);
 			isCarFound = true;
 		}
 		else
 		{
-			ChaseCarController[] cars = getContainer.transform.GetComponentsInChildren<ChaseCarController>();
+			ChaseCarController[] cars = container.transform.GetComponentsInChildren<ChaseCarController>();
 			car = null;
 			foreach(ChaseCarController controller in cars)
 			{

@@ -3,7 +3,7 @@ using UnityEngine;
 public class DirectionArrows : MonoBehaviour {
 
 	public float speed = 0.01f;
-	float val;
+	float offset;
 	Renderer rend;
 	// Use this for initialization
 	void Start () {
@@ -13,7 +13,7 @@ public class DirectionArrows : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Offset grows by speed every frame, so the scroll rate depends on frame rate.
-		val += speed;
-		rend.material.mainTextureOffset = new Vector2(val, 0);
+		offset += speed;
+		rend.material.mainTextureOffset = new Vector2(offset, 0);
 	}
 }

@@ -1,25 +1,27 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class ErrorMsgController : MonoBehaviour {
 	
 	public string msg;
 	public UILabel label;
 	
-	public int i;
+	[FormerlySerializedAs("i")]
+	public int nextMenu;
 	
 	// Use this for initialization
 	private void Start () {
-		GameObject level = GameObject.FindGameObjectWithTag("LevelOutOfFuel");	// -> i = 1
-		GameObject skip = GameObject.FindGameObjectWithTag("LevelSkip");				// -> i = 2
+		GameObject level = GameObject.FindGameObjectWithTag("LevelOutOfFuel");	// -> nextMenu = 1
+		GameObject skip = GameObject.FindGameObjectWithTag("LevelSkip");				// -> nextMenu = 2
 		
 		if (level != null) {
-			i = 1;
+			nextMenu = 1;
 			Destroy (level);
 		}
 		
 		// Checked second, so the skip screen wins when both markers exist.
 		if (skip != null) {
-			i = 2;
+			nextMenu = 2;
 			Destroy(skip);
 		}
 	}
@@ -31,11 +33,11 @@ public class ErrorMsgController : MonoBehaviour {
 	
 	public void OkPressed () {
 		Destroy(gameObject);
-		// Destroy is deferred to frame end, so this still runs; when i is 0, no menu opens.
-		if (i == 1) {
+		// Destroy is deferred to frame end, so this still runs; when nextMenu is 0, no menu opens.
+		if (nextMenu == 1) {
 			Instantiate(Resources.Load("MenusNew/SubMenusNew/LevelOutOfTime"));
 		}
-		else if (i == 2) {
+		else if (nextMenu == 2) {
 			Instantiate(Resources.Load("MenusNew/SubMenusNew/LevelSkip"));
 		}
 	}

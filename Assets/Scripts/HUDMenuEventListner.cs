@@ -295,18 +295,14 @@ public class HUDMenuEventListner : MonoBehaviour
 			}
 
 			if(UserPrefs.accelerometerFactor == 1) {
-				Vector3 dir 				= 	Vector3.zero;
-
 				// Dead zone: tilts with |x| up to 0.2 give no steering. Past that the value is x *
 				// 1.5, so x = 0.3 gives 0.45.
 				if((Input.acceleration.x*2) < -0.4f || (Input.acceleration.x*2) > 0.4f) {
-						dir.x 						= 	Input.acceleration.x*1.5f;
+						steerPressedTime = Input.acceleration.x*1.5f;
 				}
 				else {
-						dir.x 							= 	0;
+						steerPressedTime = 0;
 				}
-
-				steerPressedTime = dir.x;
 			}
 			// Accelerate takes priority over reverse. Only one of the two ramps at a time, each by
 			// 0.025 per step, and the other drops to 0.

@@ -42,10 +42,10 @@ public class WheelControllerGenericNew : MonoBehaviour {
 			{
 				GameObject obj = collision.gameObject;
 				// Damage equals impact speed: health 100 hit at 25 gives 75 and a 0.75 bar.
-				float colvel = collision.relativeVelocity.magnitude;
+				float impactSpeed = collision.relativeVelocity.magnitude;
 				// The Player-tagged car must have a child named "HealthBar" with EnemyHealth.
 				EnemyHealth enemy = collision.gameObject.transform.FindChild("HealthBar").GetComponent<EnemyHealth>();
-				enemy.thiefCarCurrentHealth -= colvel;
+				enemy.thiefCarCurrentHealth -= impactSpeed;
 				enemy.UpdateHealth(enemy.thiefCarCurrentHealth / LevelHandler.thiefCarHealth);
 				// isDestroyed keeps the explosion and state change to one time, since later hits
 				// push health further below zero.
